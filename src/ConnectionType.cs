@@ -1,0 +1,5 @@
+public enum ConnectionType
+{
+    Connection = 0,
+    ModifyNode = 1,
+}

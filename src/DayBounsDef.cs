@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DayBounsDef
+{
+    public int bounsNum;
+    public int[] bounsItemIDs;
+
+}

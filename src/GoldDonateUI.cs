@@ -1,0 +1,7 @@
+using UnityEngine;
+using LitJson;
+using EnumType;
+
+public class GoldDonateUI : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MineLocalNotificationData {
+
+	public int type ;
+
+	public MineLocalNotificationData()
+	{
+
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SubPanelPosition : MonoBehaviour {
+	void Start ()
+	{
+	}
+	
+	void SetPanel()
+	{
+	}
+	
+	public enum ScreenDirection
+	{
+		horizontal,
+		vertical
+	}
+}
