@@ -5,7 +5,7 @@ using System.Text;
 using System.Linq;
 using System.Text;
 using LitJson;
-using EnumType;
+using static EnumType;
 
 public class DilaoInfoUI : MonoBehaviour
 {

@@ -82,7 +82,7 @@ public class DropItemManager : MonoBehaviour
 		this.deleteTextList = new List<string>();
 	}
 
-	public void CreateDropItem(int p_ItemID, GameObject p_DropPosBoj, string p_DropItemType, bool p_IsShopEffect = false)
+	public void CreateDropItem(int p_ItemID, GameObject p_DropPosBoj, string p_DropItemType = "", bool p_IsShopEffect = false)
 	{
 		GameObject gameObject = null;
 		if (p_ItemID == 999)

@@ -219,6 +219,7 @@ public class EnumType
         DilaoFanhuiVillage,
         HotelFullToWait,//旅馆满了 回去等所有人开始出发  
         StandPointFullWait,//去驴 人满了  回去等所有人开始出发
+        Wait,//回村等待
     }
 
     public enum ItemType
@@ -255,6 +256,7 @@ public class EnumType
         zhixian,   //制线
         chongfu,
         dayChongfu,
+        yindao,    //引导
     }
 
     /// <summary>
@@ -336,6 +338,10 @@ public class EnumType
         Guanqia,
         RandomDilao,
         ZiYuan,
+        RenWu,
+        YeWai = Yewai,
+        YEWAI = Yewai,
+        Normal = Yewai,
     }
 
     public enum CreditType

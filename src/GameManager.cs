@@ -6,6 +6,7 @@ using cn.bmob.api;
 using cn.bmob.io;
 using cn.bmob.json;
 using cn.bmob.tools;
+using static EnumType;
 
 public class GameManager : MonoBehaviour
 {
@@ -172,7 +173,7 @@ public class GameManager : MonoBehaviour
     {
         BmobDebug.Register(print);
         BmobDebug.level = BmobDebug.Level.TRACE;
-        bMobUnity = gameObject.GetComponent<cn.bmob.api.BmobUnity>();
+        bMobUnity = gameObject.GetComponent<BmobUnity>();
     }
 
     public static void GetIosWebTime(string p_Text)
@@ -675,7 +676,7 @@ public class GameManager : MonoBehaviour
                 string l_HeroID = maoxianInfo.heroList[0].def.id;
                 long l_DilaoTime = long.Parse(PlayerPrefs.GetString("heroDataDilaoTime" + l_HeroID));
                 long l_ThroughTime = GameSetting.GetSystemTime() - l_DilaoTime;
-                long l_NeedWaitTime = maoxianInfo.targetDilaoDef.completeNeedTime - l_ThroughTime;
+                long l_NeedWaitTime = (long)maoxianInfo.targetDilaoDef.completeNeedTime - l_ThroughTime;
 
                 if (l_NeedWaitTime < 0)
                 {
@@ -871,7 +872,7 @@ public class GameManager : MonoBehaviour
             l_TargetBot.heroAnimState = MineBotAI.ANIM_BATTLE;
             l_TargetBot.CheckSwordSpriteChange();
             long l_Time = long.Parse(PlayerPrefs.GetString("heroDataNormalTime" + p_TargetHeroID));
-            long l_TimeNeed = l_TargetBot.targetDilao.completeNeedTime - (GameSetting.GetSystemTime() - l_Time);
+            long l_TimeNeed = (long)l_TargetBot.targetDilao.completeNeedTime - (GameSetting.GetSystemTime() - l_Time);
             if (l_TimeNeed < 0)
             {
                 l_TimeNeed = 0;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using LitJson;
-using EnumType;
+using static EnumType;
 
 public class GoldDonateUI : MonoBehaviour
 {

@@ -177,6 +177,9 @@ public class HeroDefaultAnim : MonoBehaviour
         }
     }
 
+    public enum HeroAnimState { Fallen = 5 } //倒地，同 DefaultAnimType.Daodi
+    public void SendSignalAnim(HeroAnimState p_State, bool p_IsHighCover = false) { SendSignalAnim((int)p_State, p_IsHighCover); }
+
     public void SendSignalAnim(int p_SignalState, bool p_IsHighCover = false)
     {
         if (heroAni == null)

@@ -342,7 +342,7 @@ public class HeroPartsLayerLogic {
 	}
 
 
-	public void CheckFixLayer(){
+	public void CheckFixLayer(bool p_NeedChangeColor = false){
 		int tempMaxLayer = GetMaxLayer(partsDict);
 
 		if(tempMaxLayer > 100){

@@ -1108,7 +1108,7 @@ public class HeroProfile
     /// <param name="p_TargetEffect"></param>
     /// <param name="p_SkillIsBattle"></param>
     /// <returns></returns>
-    public int IsTargetEffectSkill(SkillTiggerEffect p_TargetEffect, bool p_SkillIsBattle)
+    public int IsTargetEffectSkill(SkillTiggerEffect p_TargetEffect, bool p_SkillIsBattle = false)
     {
         int tempSkillID = 0;
         SkillDef tempSkillDef = null;

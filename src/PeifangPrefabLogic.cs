@@ -29,7 +29,7 @@ public class PeifangPrefabLogic : MonoBehaviour
         
 	}
 
-    public void Init(int id,string p_ItemFormula)
+    public void Init(int id,string p_ItemFormula = "")
     {
         uiManager = GameSetting.uiManager;
 
@@ -85,7 +85,7 @@ public class PeifangPrefabLogic : MonoBehaviour
     /// 设置选中效果
     /// </summary>
     /// <param name="l_XuanZhongState"></param>
-    public void SetXuanZhongEffect(bool l_XuanZhongState)
+    public void SetXuanZhongEffect(bool l_XuanZhongState = false)
     {
         xuanZhongEffect.gameObject.SetActive(l_XuanZhongState);
     }

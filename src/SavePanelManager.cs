@@ -236,7 +236,7 @@ public class SavePanelManager : MonoBehaviour
     }
 
 
-	public void SaveReturnSuccess(HeroBmobeData p_Data ,string p_ObjectID)
+	public void SaveReturnSuccess(HeroBmobeData p_Data ,string p_ObjectID = "")
     {
 		if(currentSaveState == "waitSaveReturn")
 		{

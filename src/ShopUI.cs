@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EnumType;
+using static EnumType;
 
 public class ShopUI : MonoBehaviour
 {

@@ -155,7 +155,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 
-	public SoundLogic AddSound(string p_PrefabName,bool p_IsEffect,bool p_IsLoop,float p_HideTIme = -1){
+	public SoundLogic AddSound(string p_PrefabName,bool p_IsEffect = true,bool p_IsLoop = false,float p_HideTIme = -1){
 		if(soundPrefab==null)
 		{
 			return null;

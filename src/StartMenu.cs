@@ -19,15 +19,15 @@ public class StartMenu : MonoBehaviour {
 		uiManager = GameObject.Find ("UIManager").GetComponent<UIManager>();
 		transform.GetComponent<UIPanel> ().depth = UIPanelDepthManager.GetDepthByType(EnumType.UIType.GameStartMenuUI);
 
-		if(UIManager.InitUIObject(this.transform, out back, "Back")){
+		if(UIManager.InitUIObject(this.transform, ref back, "Back")){
 			back.GetComponent<UISprite>().width = GameSetting.screenWidth;
 			back.GetComponent<UISprite>().height = GameSetting.screenHeight;
 		}
-		if(UIManager.InitUIObject(this.transform, out gameTitle, "GameTitle")){
+		if(UIManager.InitUIObject(this.transform, ref gameTitle, "GameTitle")){
 
 		}
 
-		if(UIManager.InitUIObject(this.transform, out startGameButton, "StartGameButton")){
+		if(UIManager.InitUIObject(this.transform, ref startGameButton, "StartGameButton")){
 			UIEventListener.Get(startGameButton.gameObject).onClick = ClickStartGameButton;
 		}
 	}

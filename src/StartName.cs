@@ -22,14 +22,14 @@ public class StartName : MonoBehaviour {
 
 	public void Init(){
 		uiManager = GameObject.Find ("UIManager").GetComponent<UIManager>();
-		if(UIManager.InitUIObject(this.transform, out back, "Back")){
+		if(UIManager.InitUIObject(this.transform, ref back, "Back")){
 			
 		}
-		if(UIManager.InitUIObject(this.transform, out gameTitle, "GameTitle")){
+		if(UIManager.InitUIObject(this.transform, ref gameTitle, "GameTitle")){
 
 		}
 		
-		if(UIManager.InitUIObject(this.transform, out startShopButton, "ShopButton")){
+		if(UIManager.InitUIObject(this.transform, ref startShopButton, "ShopButton")){
 			UIEventListener.Get(startShopButton.gameObject).onClick = ClickStartShopButton;
 		}
 

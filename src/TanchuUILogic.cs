@@ -66,47 +66,47 @@ public class TanchuUILogic : MonoBehaviour {
 		_currentUIType = EnumType.ItemType.WuQi;
 
 		/*解析说明部分*/
-		if(UIManager.InitUIObject(this.transform, out shuomingBack, "ShuomingBack")){
-			if(UIManager.InitUIObject(shuomingBack, out shuomingLabel, "ShuomingLabel")){
-				if(UIManager.InitUIObject(shuomingLabel, out shuomingTitle, "ShuomingTitle")){
+		if(UIManager.InitUIObject(this.transform, ref shuomingBack, "ShuomingBack")){
+			if(UIManager.InitUIObject(shuomingBack, ref shuomingLabel, "ShuomingLabel")){
+				if(UIManager.InitUIObject(shuomingLabel, ref shuomingTitle, "ShuomingTitle")){
 				}
 			}
 		}
-		if(UIManager.InitUIObject(this.transform, out itemShuxingBack, "ItemShuxingBack")){
-			if(UIManager.InitUIObject(itemShuxingBack, out shuxingNameLabel, "ShuxingNameLabel")){
+		if(UIManager.InitUIObject(this.transform, ref itemShuxingBack, "ItemShuxingBack")){
+			if(UIManager.InitUIObject(itemShuxingBack, ref shuxingNameLabel, "ShuxingNameLabel")){
 			}
-			if(UIManager.InitUIObject(itemShuxingBack, out shuxingShuziLabel, "ShuxingShuziLabel")){
+			if(UIManager.InitUIObject(itemShuxingBack, ref shuxingShuziLabel, "ShuxingShuziLabel")){
 			}
 		}
 
-		if(UIManager.InitUIObject(this.transform, out shangpinBack, "ShangpinBack")){
-			if(UIManager.InitUIObject(shangpinBack, out qiehuanWuqiButton, "WuqiButton")){
-				UIManager.InitUIObject(qiehuanWuqiButton, out qiehuanWuqiBack, "WuqiButtonBack");
+		if(UIManager.InitUIObject(this.transform, ref shangpinBack, "ShangpinBack")){
+			if(UIManager.InitUIObject(shangpinBack, ref qiehuanWuqiButton, "WuqiButton")){
+				UIManager.InitUIObject(qiehuanWuqiButton, ref qiehuanWuqiBack, "WuqiButtonBack");
 				UIEventListener.Get(qiehuanWuqiButton.gameObject).onClick = ClickWuqiButton;
 			}
-			if(UIManager.InitUIObject(shangpinBack, out qiehuanFangjuButton, "FangjuButton")){
-				UIManager.InitUIObject(qiehuanFangjuButton, out qiehuanFangjuBack, "FangjuButtonBack");
+			if(UIManager.InitUIObject(shangpinBack, ref qiehuanFangjuButton, "FangjuButton")){
+				UIManager.InitUIObject(qiehuanFangjuButton, ref qiehuanFangjuBack, "FangjuButtonBack");
 				UIEventListener.Get(qiehuanFangjuButton.gameObject).onClick = ClickFangjuButton;
 			}
-			if(UIManager.InitUIObject(shangpinBack, out qiehuanFuzhuButton, "FuzhuButton")){
-				UIManager.InitUIObject(qiehuanFuzhuButton, out qiehuanFuzhuBack, "FuzhuButtonBack");
+			if(UIManager.InitUIObject(shangpinBack, ref qiehuanFuzhuButton, "FuzhuButton")){
+				UIManager.InitUIObject(qiehuanFuzhuButton, ref qiehuanFuzhuBack, "FuzhuButtonBack");
 				UIEventListener.Get(qiehuanFuzhuButton.gameObject).onClick = ClickFuzhuButton;
 			}
 
 			/*解析商品部分*/
-			if(UIManager.InitUIObject(shangpinBack,out shangpinScrollView,"ScrollView")){
-				if(UIManager.InitUIObject(shangpinScrollView,out shangpinGrid,"Grid")){
+			if(UIManager.InitUIObject(shangpinBack,ref shangpinScrollView,"ScrollView")){
+				if(UIManager.InitUIObject(shangpinScrollView,ref shangpinGrid,"Grid")){
 				}
 			}
 
 			SetQieHuanButtonSelectEffect(EnumType.ItemType.WuQi);
 		}
 
-		if(UIManager.InitUIObject(this.transform, out jiaofuButton, "JiaoFuButton")){
+		if(UIManager.InitUIObject(this.transform, ref jiaofuButton, "JiaoFuButton")){
 			UIEventListener.Get(jiaofuButton.gameObject).onClick = ClickJiaofuButton;
 		}
 		//出发按钮
-		if(UIManager.InitUIObject(this.transform, out chufaButton, "ChuFaButton")){
+		if(UIManager.InitUIObject(this.transform, ref chufaButton, "ChuFaButton")){
 			UIEventListener.Get(chufaButton.gameObject).onClick = ClickChuFaButton;
 		}
 		ResetTanchuUI();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Together;
+using static EnumType;
 
 public partial class UIManager : MonoBehaviour
 {
@@ -1629,6 +1630,26 @@ public partial class UIManager : MonoBehaviour
         GameSetting.gameManager.colorChangeManager.CheckChangeColor(string.Empty);
 
         messageButtonManager.ShowHideMessageButton(false, false);//隐藏提示框
+    }
+
+    /// <summary>
+    /// 通关后重新检查野外地图上要显示的地牢：通关数达到解锁条件的地牢解锁并显示
+    /// </summary>
+    public void CheckDilaoNeedShow()
+    {
+        foreach (DilaoDef p_Def in DilaoConfig.defs.Values)
+        {
+            foreach (DilaoUnlockInfo p_Info in p_Def.dilaoUnlockInfoList)
+            {
+                DilaoDef p_UnlockDef = DilaoConfig.GetDefinition(p_Info.unlockDilaoID);
+                if (p_Info.isUnlock || p_Def.completeCount < p_Info.unlockCompleteCount || p_UnlockDef == null)
+                {
+                    continue;
+                }
+                p_Info.isUnlock = true;
+                GameSetting.gameManager.yewaiManager.UnlockDilao(p_UnlockDef);
+            }
+        }
     }
 
     private void ChangeToLibraryEffect()

@@ -1027,9 +1027,9 @@ public class YaojiangLogic : MonoBehaviour {
 		
 		if(m_FinishItem.GetComponent<YaojiangItemPrefabLogic>().m_YaojiangItemDef != null)
 		{
-			long l_FinishTime = PlayerPrefs.GetInt(l_SaveDataKey + "FinishTime");
-			long l_NowTime = l_FinishTime - (GameSetting.GetSystemTime() - long.Parse( PlayerPrefs.GetString(l_SaveDataKey + "SystemTime") ));
-			if(l_NowTime < 0)
+			long l_FinishTime2 = PlayerPrefs.GetInt(l_SaveDataKey + "FinishTime");
+			long l_NowTime2 = l_FinishTime2 - (GameSetting.GetSystemTime() - long.Parse( PlayerPrefs.GetString(l_SaveDataKey + "SystemTime") ));
+			if(l_NowTime2 < 0)
 			{
 				m_EffectRoot.SetActive(true);
 			}

@@ -1,0 +1,6 @@
+public enum ItemCostRateState
+{
+    Normal = 0,
+    Up = 1,
+    Down = 2,
+}
