@@ -96,10 +96,11 @@ public static class Program
             }
             case "type":
             {
-                // The path is everything up to the last space that leaves an existing object.
-                int cut = rest.IndexOf(' ');
-                string path = cut < 0 ? rest : rest.Substring(0, cut);
-                string text = cut < 0 ? "" : rest.Substring(cut + 1);
+                // Paths hold spaces ("UI Root"): the path is the longest start of the line that names an object.
+                int cut = rest.Length;
+                while (cut > 0 && Lookup(rest.Substring(0, cut), null) == null) cut = rest.LastIndexOf(' ', cut - 1);
+                string path = cut <= 0 ? rest : rest.Substring(0, cut);
+                string text = cut <= 0 || cut >= rest.Length ? "" : rest.Substring(cut + 1);
                 GameObject go = Lookup(path, output);
                 if (go == null) return;
                 UIInput field = Has<UIInput>(go);
@@ -139,7 +140,7 @@ public static class Program
                 if (t.GetChild(c).name == names[i]) next = t.GetChild(c);
             t = next;
         }
-        if (t == null) output.WriteLine("no object at " + path);
+        if (t == null) output?.WriteLine("no object at " + path);
         return t == null ? null : t.gameObject;
     }
 

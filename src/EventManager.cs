@@ -247,8 +247,8 @@ public class EventManager
 
     public static string GetItemName(int p_ItemID)
     {
-        if (p_ItemID == 111) return "金币";
-        if (p_ItemID == 222) return "钻石";
+        if (p_ItemID == 111) return LanguageConfig.GetLanguageDefText("EventUIPanelLogicText3");
+        if (p_ItemID == 222) return LanguageConfig.GetLanguageDefText("EventUIPanelLogicText7");
         ItemDef def = ItemConfig.GetDefinition(p_ItemID);
         return def == null ? p_ItemID.ToString() : def.itemName;
     }

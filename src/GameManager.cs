@@ -1102,17 +1102,17 @@ public class GameManager : MonoBehaviour
         p_HeroProfile.tiggerLifeSkillID = PlayerPrefs.GetInt("heroDataTiggerLifeSkillID" + p_HeroProfile.heroID);
         p_HeroProfile.tiggerBattleSkillID = PlayerPrefs.GetInt("heroDataTiggerBattleSkillID" + p_HeroProfile.heroID);
 
-        if (PlayerPrefs.GetInt("heroDataWuqi") != 0)
+        if (PlayerPrefs.GetInt("heroDataWuqi" + p_HeroProfile.heroID) != 0)
         {
-            p_HeroProfile.wuqi = new ItemProfile(PlayerPrefs.GetInt("heroDataWuqi"));
+            p_HeroProfile.wuqi = new ItemProfile(PlayerPrefs.GetInt("heroDataWuqi" + p_HeroProfile.heroID));
         }
-        if (PlayerPrefs.GetInt("heroDataFangju") != 0)
+        if (PlayerPrefs.GetInt("heroDataFangju" + p_HeroProfile.heroID) != 0)
         {
-            p_HeroProfile.fangju = new ItemProfile(PlayerPrefs.GetInt("heroDataFangju"));
+            p_HeroProfile.fangju = new ItemProfile(PlayerPrefs.GetInt("heroDataFangju" + p_HeroProfile.heroID));
         }
-        if (PlayerPrefs.GetInt("heroDataFuzhu") != 0)
+        if (PlayerPrefs.GetInt("heroDataFuzhu" + p_HeroProfile.heroID) != 0)
         {
-            p_HeroProfile.fuzhu = new ItemProfile(PlayerPrefs.GetInt("heroDataFuzhu"));
+            p_HeroProfile.fuzhu = new ItemProfile(PlayerPrefs.GetInt("heroDataFuzhu" + p_HeroProfile.heroID));
         }
     }
 
@@ -1148,6 +1148,10 @@ public class GameManager : MonoBehaviour
             return;
         }
         isLoad = true;
+        if (!isLoadAllCsvConfig)
+        {
+            LoadAllCsvConfig();
+        }
 
         GameSetting.LoadCsv ();
 		SkillConfig.LoadCsv(PlayerPrefs.GetString("languageState"));

@@ -81,11 +81,10 @@ public class MarketPrefabLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// 等待支付/广告超时：关闭等待框并提示失败
+    /// 等待支付/广告超时：与 AppStore 的订单确认失败相同（关闭等待框，提示订单确认失败，可重试）
     /// </summary>
     public static void WaitEventFail(GameObject button)
     {
-        GameSetting.uiManager.commonUIManager.FinishCommon3(true, null);
-        GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI2(LanguageConfig.GetLanguageDefText("OrderFailureButtonText"), null);
+        AppStore.WaitEventFail(button);
     }
 }

@@ -62,6 +62,10 @@ public class StartName : MonoBehaviour {
 			return;
 		}
 
+		PlayerData.ChangeCunName(m_VillageName);
+		PlayerData.ChangePlayerName(m_PlayerName);
+		SaveLoadData.SavePlayerData();
+		UIManager.SetObjectInvisible(gameObject);
 		uiManager.ClickEnterVillage();
 	}
 }

@@ -1714,9 +1714,9 @@ public class SystemManager : MonoBehaviour
         heroDataString += "heroDataTiredPoint" + heroID + "累";
         heroDataString += PlayerPrefs.GetInt("heroDataTiredPoint" + heroID) + "泪";
         heroDataString += "heroDataTiggerLifeSkillID" + heroID + "生";
-        heroDataString += PlayerPrefs.GetInt("tiggerLifeSkillID" + heroID) + "升";
+        heroDataString += PlayerPrefs.GetInt("heroDataTiggerLifeSkillID" + heroID) + "升";
         heroDataString += "heroDataTiggerBattleSkillID" + heroID + "斗";
-        heroDataString += PlayerPrefs.GetInt("tiggerBattleSkillID" + heroID) + "抖";
+        heroDataString += PlayerPrefs.GetInt("heroDataTiggerBattleSkillID" + heroID) + "抖";
         heroDataString += "heroDataWuqi" + heroID + "武";
         heroDataString += PlayerPrefs.GetInt("heroDataWuqi" + heroID) + "污";
         heroDataString += "heroDataFangju" + heroID + "防";
@@ -1851,8 +1851,8 @@ public class SystemManager : MonoBehaviour
                 p_BmobData.forestData[0] += "0烂";
             }
 
-            p_BmobData.forestData[0] += data + "LogicTime系";
-            p_BmobData.forestData[0] += PlayerPrefs.GetString(data + "LogicTime") + "细";
+            p_BmobData.forestData[0] += key + "LogicTime系";
+            p_BmobData.forestData[0] += PlayerPrefs.GetString(key + "LogicTime") + "细";
         }
         else
         {
@@ -1895,8 +1895,8 @@ public class SystemManager : MonoBehaviour
                 p_BmobData.kuangData[0] += "0烂";
             }
 
-            p_BmobData.kuangData[0] += data + "LogicTime系";
-            p_BmobData.kuangData[0] += PlayerPrefs.GetString(data + "LogicTime") + "细";
+            p_BmobData.kuangData[0] += key + "LogicTime系";
+            p_BmobData.kuangData[0] += PlayerPrefs.GetString(key + "LogicTime") + "细";
         }
     }
 

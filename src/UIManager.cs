@@ -866,6 +866,7 @@ public partial class UIManager : MonoBehaviour
             SetObjectShowState(libraryManager.transform, false);
             SetObjectShowState(createSystemManager.transform, false);
             SetObjectShowState(homeManager.transform, false);
+            SetObjectShowState(startName.transform, false);
         }
 
     }

@@ -27,6 +27,11 @@ public class WorkUIManager : MonoBehaviour {
         work2 = transform.Find("ClickBar2").GetComponent<WorkUIPrefabLogic>();
         work3 = transform.Find("ClickBar3").GetComponent<WorkUIPrefabLogic>();
         work4 = transform.Find("ClickBar4").GetComponent<WorkUIPrefabLogic>();
+        // 编辑器里设置的固定量（场景不在此）
+        work1.workID = EnumType.WorkInfoID.Work1;
+        work2.workID = EnumType.WorkInfoID.Work2;
+        work3.workID = EnumType.WorkInfoID.Work3;
+        work4.workID = EnumType.WorkInfoID.Work4;
 
         titleLabel = transform.Find("titleLabel").GetComponent<UILabel>();
         workPrefabList.Add(work1);

@@ -55,6 +55,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
+            Engine.EmptyCollections(c);
             if (placeholder) Engine.FillFields(c);
             Engine.Added(c);
             return c;
