@@ -197,6 +197,11 @@ public class DealManager : MonoBehaviour {
         GameObject newKuang = NGUITools.AddChild(m_KuangGrid.gameObject, m_KuangPrefab);
         KuangPrefabLogic l_NewKuang = newKuang.GetComponent<KuangPrefabLogic>();
         l_NewKuang.m_PrefabType = "deal";
+        //交易所的矿预设在场景中设为可点击出售,显示数量与浮动后的价格
+        l_NewKuang.m_CanClickBuy = true;
+        l_NewKuang.m_ShowItemUpDown = true;
+        l_NewKuang.m_ShowItemNum = true;
+        l_NewKuang.m_ShowItemCost = true;
         if (ItemID != 0)
         {
             ItemDef l_ItemDef = ItemConfig.GetDefinition(ItemID);

@@ -856,6 +856,16 @@ public class DilaoConfig
                 Debug.LogError("item [" + index.ToString() + "] is null");
             }
         }
+        //通关后解锁的地牢 通关次数~地牢ID`通关次数~地牢ID (次数0即开局解锁)
+        index = 20;
+        if (!string.IsNullOrEmpty(item[index]))
+        {
+            foreach (string p_UnlockString in item[index].Split('`'))
+            {
+                string[] p_UnlockPair = p_UnlockString.Split('~');
+                p_DilaoDef.dilaoUnlockInfoList.Add(new DilaoUnlockInfo(int.Parse(p_UnlockPair[0]), int.Parse(p_UnlockPair[1])));
+            }
+        }
     }
 
     /// <summary>

@@ -419,7 +419,7 @@ public class DilaoMaoxianInfo
             return false;
         }
         
-        if (p_IsHeroAttackMonster)
+        if (!p_IsHeroAttackMonster)
         {
             tempAttacker = p_Monster.basePiqi;
             tempAttackerBaseSX = p_Monster.monsterDef.kPiqi;
@@ -437,7 +437,7 @@ public class DilaoMaoxianInfo
             tempAttackerLevel = p_Hero.level;
             tempTargetLevel = p_Monster.level;
         }
-        tempDodge = GameSetting.MinFlee + (tempAttacker * GameSetting.PiqiToCritRate + tempAttackerGrow * GameSetting.HaoyunToFleeRate) / (GameSetting.CritM1 * (tempAttackerBaseSX * GameSetting.PiqiToCritRate + tempAttackerIkey * GameSetting.HaoyunToFleeRate) + (tempAttackerLevel - (tempAttackerLevel - tempTargetLevel)) * GameSetting.CritRate);
+        tempDodge = GameSetting.MinCrit + (tempAttacker * GameSetting.PiqiToCritRate + tempAttackerGrow * GameSetting.HaoyunToCritRate) / (GameSetting.CritM1 * (tempAttackerBaseSX * GameSetting.PiqiToCritRate + tempAttackerIkey * GameSetting.HaoyunToCritRate) + (tempAttackerLevel - (tempAttackerLevel - tempTargetLevel)) * GameSetting.CritRate);
         if (tempDodge > 100)
         {
             tempDodge = 100;
@@ -1675,10 +1675,10 @@ public class DilaoMaoxianInfo
                 {
                     tempHasJudge = true;
                 }
-                if (!tempHasJudge)
-                {
-                    return false;
-                }
+            }
+            if (!tempHasJudge)
+            {
+                return false;
             }
         }
 
@@ -1689,7 +1689,7 @@ public class DilaoMaoxianInfo
     /// </summary>
     private void RandomAddDropItem()
     {
-        if (maoxianGetItemInfoList == null)
+        if (maoxianGetItemInfoList == null || maoxianGetItemInfoList.Count == 0)
         {
             return;
         }

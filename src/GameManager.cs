@@ -528,6 +528,9 @@ public class GameManager : MonoBehaviour
             }
 
             PlayerData.AddMoney(1000);
+            //建造菜单与交易所商人：脚本中没有别处打开它们，新存档即开放
+            PlayerPrefs.SetInt(GameButton.SAVEKEY_BUILD, 1);
+            PlayerPrefs.SetString("DealNpc", "true");
         }
 
         DilaoMaoxianInfo info;

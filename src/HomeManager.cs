@@ -39,6 +39,23 @@ public class HomeManager:MonoBehaviour
 
 	public void Init ()
 	{
+		//场景中各层的ID与家具(HomeItemLogic)在编辑器里设定;没有场景时按建筑表补上:会客厅的家具放在一楼
+		HomeFloorLogic[] l_Floors = { floor1, floor2, floor3, floor4 };
+		for (int i = 0; i < l_Floors.Length; i++) {
+			if (string.IsNullOrEmpty(l_Floors[i].floorID)) l_Floors[i].floorID = "floor00" + (i + 1);
+			if (l_Floors[i].floorFurnitureList == null) l_Floors[i].floorFurnitureList = new GameObject[0];
+		}
+		if (floor1.floorFurnitureList.Length == 0) {
+			List<GameObject> l_Furniture = new List<GameObject>();
+			foreach (BuildingDef def in BuildingConfig.defs.Values) {
+				if (def.type == "build" && def.needCreateBuildingList.Contains("110")) {
+					GameObject l_Item = floor1.transform.Find(def.id).gameObject;
+					l_Item.GetComponent<HomeItemLogic>().buildingID = def.id;
+					l_Furniture.Add(l_Item);
+				}
+			}
+			floor1.floorFurnitureList = l_Furniture.ToArray();
+		}
 		floor1.Init();
 		floor2.Init();
 		floor3.Init();

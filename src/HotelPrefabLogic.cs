@@ -220,6 +220,9 @@ public class HotelPrefabLogic : MonoBehaviour {
         SetNameLabel(string.Empty);
         UIManager.SetUIObjectText(ref m_FinishTimeLabel, string.Empty);
         m_LikeButton.gameObject.SetActive(false);
+        //空床位上的+按钮(预制体上绑定)
+        plusButton = transform.Find("PlusButton").gameObject;
+        UIEventListener.Get(plusButton).onClick = ClickPlusButton;
         l_StartTime = GameSetting.GetSystemTime();
     }
     /// <summary>
@@ -463,7 +466,7 @@ public class HotelPrefabLogic : MonoBehaviour {
         needGem = GameSetting.GetNeedGem(m_FinishTime);
         string l_Text1 = LanguageConfig.GetLanguageDefText("gemToSkilWork1");
         string l_Text2 = LanguageConfig.GetLanguageDefText("gemToSkilWork2");
-        GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(l_Text1 + needGem.ToString() + l_Text2, ClickLikeButtonEvent, null);
+        GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(l_Text1 + needGem.ToString() + l_Text2, ClickPlusButtonEvent, null);
     }
 
     /// <summary>

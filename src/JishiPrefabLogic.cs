@@ -179,10 +179,8 @@ public class JishiPrefabLogic : MonoBehaviour
 				this.m_FinishTime = (int)((float)this.m_FinishTime * 0.5f);
 			}
 		}
-		if (p_FinishTime == 0)
-		{
-			this.SetEffectActive(true);
-		}
+		//prefab 里完成特效默认关闭
+		this.SetEffectActive(p_FinishTime == 0);
 		this.l_StartTime = GameSetting.GetSystemTime();
 		UIEventListener.Get(base.gameObject).onClick = new UIEventListener.VoidDelegate(this.ClickJishi);
 		this.ResetUI(this.itemProfile);

@@ -338,7 +338,7 @@ public class KuangPrefabLogic : MonoBehaviour
     private void BuyKuangByGem(GameObject p_Obj)
     {
         int costGem = PlayerData.money - m_KuangDef._itemCost;
-        int gemToMoneyNeedGem = GameSetting.GetGemToMoneyNeedGem(costGem);
+        int gemToMoneyNeedGem = GameSetting.GetGemToMoneyNeedGem(-costGem);
         if (PlayerData.gem < gemToMoneyNeedGem)
         {
             string topStr = LanguageConfig.GetLanguageDefText("gemNouEnough");

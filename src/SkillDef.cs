@@ -46,7 +46,7 @@ public class SkillDef
     }
     public float CalculateSkillEffectResult(float p_TargetValue, ChangeTargetValueType p_Type)
     {
-        if (p_Type != ChangeTargetValueType.All && changeTargetValueType != p_Type)
+        if (changeTargetValueType != ChangeTargetValueType.All && changeTargetValueType != p_Type)
         {
             return p_TargetValue;
         }

@@ -89,6 +89,12 @@ public class YewaiSceneManager : MonoBehaviour {
 		
 		DilaoClickLogic tempLogic = null;
 		
+		//场景未随附: 按名取出地图上的村庄与各地牢图标(场景里以地牢名命名)
+		m_YewaiBack.Find("玩家城镇");
+		foreach(DilaoDef def in DilaoConfig.defs.Values)
+		{
+			if(def.dilaoType != EnumType.DilaoType.Yewai) m_YewaiBack.Find(def.name.Replace(" ",string.Empty));
+		}
 		//攻击类型的地牢和家族的地牢 集中显示渲染出来
 		foreach(Transform t in m_YewaiBack)
 		{
@@ -142,6 +148,8 @@ public class YewaiSceneManager : MonoBehaviour {
 		m_YewaiCamera.enabled = false;
 		InitTanxianPoint(normalTanxianPosList_1,areaName_1);
 		InitTanxianPoint(normalTanxianPosList_2,areaName_2);
+		//按通关次数打开地图上的地牢(次数为0的开局即开)
+		GameSetting.uiManager.CheckDilaoNeedShow();
 	}
 	//重新计算点击地牢的名字
 	public void ResetDilaoTitleName()

@@ -284,6 +284,9 @@ public class ZhizaoUI : MonoBehaviour
 	public void Init()
 	{
 		levelAppPlusTime = 0;
+		//场景里设的值: 铁匠铺面板 "ZhizaoUI" 打造武器防具, "LianJinZhizaoUI" 是炼金屋(建筑104)
+		isTieJiang = name == "ZhizaoUI";
+		if(!isTieJiang) BuildingID = "104";
 		uiManager = GameSetting.uiManager;
 		if(m_DeleteJishiList == null )
 		{

@@ -1,4 +1,5 @@
 // Rules of the data layer: CSV text through CSVProvider into the tables the config loaders read.
+using System.Collections.Generic;
 using Xunit;
 
 [Collection("game")]
@@ -7,6 +8,7 @@ public class ConfigTests
     [Fact]
     public void LanguageTableReadFromCrlfCsvGivesTextByLanguage()
     {
+        var table = ConfigDataConllection.configs.GetValueOrDefault("LanguageConfig");
         string csv = "start,开始,Start,スタート,시작\r\nquit,退出,Quit,終了,종료\r\n";
         ConfigDataConllection.configs["LanguageConfig"] = CSVProvider.CSVStringToTableData(csv, false);
         LanguageConfig.defs = null;
@@ -17,5 +19,9 @@ public class ConfigTests
         GameManager.useLanguageType = LanguageType.Chinese;
         Assert.Equal("开始", LanguageConfig.GetLanguageDefText("start"));
         Assert.Equal(2, LanguageConfig.defs.Count);
+        // The game's own tables come back for the tests that run a game in this process.
+        ConfigDataConllection.configs.Remove("LanguageConfig");
+        if (table != null) ConfigDataConllection.configs["LanguageConfig"] = table;
+        LanguageConfig.defs = null;
     }
 }

@@ -164,7 +164,7 @@ namespace UnityEngine
         static readonly Assembly StubAsm = typeof(Object).Assembly;
         internal static bool CanFill(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
             && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && !t.ContainsGenericParameters;
-        // Unity's serializer leaves no public array or list of a script null: they start empty.
+        // Unity's serializer leaves no public array, list or curve of a script null: they start empty.
         internal static void EmptyCollections(Component c)
         {
             for (var ty = c.GetType(); ty != null && ty.Assembly != StubAsm; ty = ty.BaseType)
@@ -174,6 +174,7 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
                 }
         }
 
