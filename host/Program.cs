@@ -155,6 +155,8 @@ public static class Program
         if (label != null && !string.IsNullOrEmpty(label.text)) text += " \"" + label.text.Replace("\n", "\\n") + "\"";
         UISprite sprite = Has<UISprite>(go);
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text += " [" + sprite.spriteName + "]";
+        UIWidget widget = Has<UIWidget>(go);
+        if (widget != null && widget.alpha == 0f) text += " (clear)";
         MineBotAI bot = Has<MineBotAI>(go);
         if (bot != null && bot.heroProfile != null)
             text += " {hero " + bot.heroProfile.heroID + " lv" + bot.heroProfile.level + " " + bot.heroFsmState + "}";

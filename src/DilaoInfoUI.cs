@@ -279,6 +279,7 @@ public class DilaoInfoUI : MonoBehaviour
         if (adMark == null)
         {
             adMark = transform.Find("Kuang/ADMark").gameObject;
+            adMark.transform.Find("gold");   //场景中ADMark下的标记(场景未带,按名补上)
         }
         UIEventListener.Get(adMark).onClick = ClickAdMarkButton;
         ZhizaoUI.ResetAdMark(adMark, string.Empty);

@@ -39,16 +39,20 @@ public class EventManager
     }
 
     /// <summary>
-    /// 重新分配任务标记：未完成且条件全部满足的事件显示在它的标记位置上
+    /// 检查任务标记：已完成或条件不再满足的事件撤下标记，未完成且条件全部满足的事件放到它空着的标记位置上
     /// </summary>
     public static void CheckEvent()
     {
         QuestUIPanel marks = GameSetting.uiManager.questMarkManager;
-        marks.ClearAllQuestMark();
         foreach (EventProfile ep in SortByDepth(eventProfileDict.Values.Concat(eventProfileDict2.Values)))
         {
-            if (ep.def.questMarkPosList.Count == 0 || !CheckEventCanStart(ep))
+            if (ep.def.questMarkPosList.Count == 0)
             {
+                continue;
+            }
+            if (!CheckEventCanStart(ep))
+            {
+                marks.ClearEvent(ep.eventID);
                 continue;
             }
             foreach (string pos in ep.def.questMarkPosList)

@@ -7,7 +7,7 @@ using UnityEngine;
 public class EventUIPanel : MonoBehaviour
 {
     //任务信息（QuestInfoManager 显示的文本Key）的存档Key
-    public static string SAVEKEY_QUESTINFO = "goToTieJiangQuestInfo";
+    public static string SAVEKEY_QUESTINFO = "questInfoText";
 
     //关闭面板时弹出的奖励提示
     [HideInInspector]

@@ -235,7 +235,7 @@ public class HotelManager : MonoBehaviour {
 
     public void ItemFinishSleep(HotelPrefabLogic l_PrefabLogic)
     {
-        if (l_PrefabLogic != null && l_PrefabLogic.m_SleepHeroProfile != null && m_HotelHeroDict.ContainsKey(l_PrefabLogic.m_SleepHeroProfile.heroID))
+        if (l_PrefabLogic != null && l_PrefabLogic.m_SleepHeroProfile != null && m_HotelHeroDict.ContainsKey(l_PrefabLogic.gameObject.name))
         {
             l_PrefabLogic.m_SleepHeroProfile.TiredPoint = 0;
         }

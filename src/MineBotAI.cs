@@ -520,7 +520,6 @@ public class MineBotAI : MonoBehaviour
     /// </summary>
     public void ClickEvent()
     {
-        Debug.Log("DBGH4 click " + heroFsmState + " " + m_IsBackDrag + " " + m_IsInVillage);
         if (m_IsBackDrag || heroProfile == null)
         {
             return;

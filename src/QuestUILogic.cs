@@ -317,7 +317,7 @@ public class QuestUILogic : MonoBehaviour
         else {
             showString = p_Name;
         }
-        GameSetting.uiManager.buttonTipsManager.EnableButton(this, showString, questID);
+        GameSetting.uiManager.buttonTipsManager.EnableButton(this, showString, returnBackUIType == BuildingType.Dilao ? int.Parse(questMarkShowID) : 0);
 
     }
 }

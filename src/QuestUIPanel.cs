@@ -25,6 +25,10 @@ public class QuestUIPanel : MonoBehaviour
         questUILogicList = new List<QuestUILogic>();
         otherUILogicList = new List<QuestUILogic>();
         TiggerEventBuildingTypeList = new List<BuildingType>();
+        if (transform.childCount == 0)
+        {
+            CreateSceneQuestMark();
+        }
         QuestUILogic q;
         foreach (Transform item in transform)
         {
@@ -39,6 +43,42 @@ public class QuestUIPanel : MonoBehaviour
             }
         }
         ChangeShowType(QuestUIType.Close);
+    }
+
+    /// <summary>
+    /// 场景里摆在 QuestMarkRoot 下的任务标记（编辑器里设置 questMarkShowID、questType、returnBackUIType、filterType）不存在时，
+    /// 按代码与事件表用到的位置补上：地牢 2000；旅馆 101、铁匠铺 102、商店 106 在村庄里与建筑里各一个；村庄里各建筑的提示标记
+    /// </summary>
+    void CreateSceneQuestMark()
+    {
+        AddSceneQuestMark("2000", QuestUIType.Dilao, BuildingType.Dilao, QuestFilterType.Close);
+        AddSceneQuestMark("101", QuestUIType.Village, BuildingType.Hotel, QuestFilterType.Close);
+        AddSceneQuestMark("101", QuestUIType.Hotel, BuildingType.Hotel, QuestFilterType.Close);
+        AddSceneQuestMark("102", QuestUIType.Village, BuildingType.Tiejiang, QuestFilterType.Close);
+        AddSceneQuestMark("102", QuestUIType.Tiejiang, BuildingType.Tiejiang, QuestFilterType.Close);
+        AddSceneQuestMark("106", QuestUIType.Village, BuildingType.Shop, QuestFilterType.Close);
+        AddSceneQuestMark("106", QuestUIType.Shop, BuildingType.Shop, QuestFilterType.Close);
+        AddSceneQuestMark("106", QuestUIType.Village, BuildingType.Shop, QuestFilterType.ShopHasHero);
+        AddSceneQuestMark("102", QuestUIType.Village, BuildingType.Tiejiang, QuestFilterType.ZhizaoIsComplete);
+        AddSceneQuestMark("104", QuestUIType.Village, BuildingType.Lianjin, QuestFilterType.LianjinIsComplete);
+        AddSceneQuestMark("103", QuestUIType.Village, BuildingType.Furnace, QuestFilterType.YaojiangIsComplete);
+        AddSceneQuestMark("105", QuestUIType.Village, BuildingType.Pot, QuestFilterType.LianjinYaojiangIsComplete);
+        AddSceneQuestMark("108", QuestUIType.Village, BuildingType.Mine, QuestFilterType.KuangIsFull);
+        AddSceneQuestMark("107", QuestUIType.Village, BuildingType.Forest, QuestFilterType.ForestIsFull);
+        AddSceneQuestMark("110", QuestUIType.Village, BuildingType.Home, QuestFilterType.HomeIsCreate);
+    }
+
+    void AddSceneQuestMark(string p_ShowID, QuestUIType p_QuestType, BuildingType p_BackType, QuestFilterType p_FilterType)
+    {
+        GameObject mark = new GameObject((p_FilterType == QuestFilterType.Close ? p_QuestType.ToString() : p_FilterType.ToString()) + p_ShowID);
+        mark.transform.parent = transform;
+        mark.AddComponent<UISprite>();
+        QuestUILogic q = mark.AddComponent<QuestUILogic>();
+        q.questMarkShowID = p_ShowID;
+        q.questType = p_QuestType;
+        q.returnBackUIType = p_BackType;
+        q.filterType = p_FilterType;
+        q.ShowQuestMark = true;
     }
 
     public void AddQuestUI(GameObject p_AddObj)

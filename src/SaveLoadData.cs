@@ -65,7 +65,7 @@ public static class SaveLoadData
             {
                 def.isUnlock = PlayerPrefs.GetString("dilaoDataUnlock" + def.id) == "true";
                 def.completeCount = PlayerPrefs.GetInt("dilaoDataCompleteCount" + def.id);
-                def.failureCount = (int)PlayerPrefs.GetFloat("dilaoDataFailureCount" + def.id);
+                def.failureCount = PlayerPrefs.GetInt("dilaoDataFailureCount" + def.id);
             }
         }
         //上次运行界面持有的制造数据 等待界面重新读取
@@ -122,7 +122,7 @@ public static class SaveLoadData
             {
                 PlayerPrefs.SetString("dilaoDataUnlock" + def.id, def.isUnlock ? "true" : "false");
                 PlayerPrefs.SetInt("dilaoDataCompleteCount" + def.id, def.completeCount);
-                PlayerPrefs.SetFloat("dilaoDataFailureCount" + def.id, def.failureCount);
+                PlayerPrefs.SetInt("dilaoDataFailureCount" + def.id, def.failureCount);
             }
         }
         PlayerPrefs.SetString("GamePregress", "save");

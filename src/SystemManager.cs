@@ -70,6 +70,8 @@ public class SystemManager : MonoBehaviour
 
         ExitButton = transform.Find("ExitButton").gameObject;
         UIEventListener.Get(ExitButton).onClick = ClickExitButton;
+        //场景中云存档按钮的点击(场景未带,按名补上)
+        UIEventListener.Get(transform.Find("button1").gameObject).onClick = p_Go => GameSetting.uiManager.ChangeToSaveSenceEffect();
 
         EnglishButton = transform.Find("LanguageEnglish").gameObject;
         ChineseButton = transform.Find("LanguageChinese").gameObject;

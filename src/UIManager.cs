@@ -259,6 +259,8 @@ public partial class UIManager : MonoBehaviour
             bianshenManager.Init();
             systemManager.Init();
             savePanelManager.Init();
+            //场景中标题栏设置按钮的点击(场景未带,按名补上)
+            UIEventListener.Get(transform.Find("GameTitle/SystemButton").gameObject).onClick = p_Go => ChangeToSystemSenceEffect();
             questPointManager.Init();
             initState = "step4";
             return;

@@ -256,6 +256,8 @@ public class YaojiangLogic : MonoBehaviour {
 	public void Init()
 	{	
 		uiManager = GameObject.Find("UIManager").GetComponent<UIManager>();
+		//场景里设的值: "YaojiangPanel" 是熔炉(铁匠), "LianJinYaoJiangPanel" 是锅(炼金)
+		IsTieJiang = name == "YaojiangPanel";
 		m_YaojiangItemPrefab = (GameObject)Resources.Load("Prefab/YaojiangItem");
 		
 		if (m_YaojiangItemList == null)
@@ -284,6 +286,11 @@ public class YaojiangLogic : MonoBehaviour {
 		m_PeifangItem1		= this.transform.Find("PeifangItem1").GetComponent<YaojiangItemPrefabLogic>();
 		m_PeifangItem2		= this.transform.Find("PeifangItem2").GetComponent<YaojiangItemPrefabLogic>();
 		m_PeifangItem3		= this.transform.Find("PeifangItem3").GetComponent<YaojiangItemPrefabLogic>();
+		//场景里设的值: 成品槽和三个配方槽的类型
+		m_FinishItem.GetComponent<YaojiangItemPrefabLogic>().m_PrefabType = "finish";
+		m_PeifangItem1.m_PrefabType = "peifang1";
+		m_PeifangItem2.m_PrefabType = "peifang2";
+		m_PeifangItem3.m_PrefabType = "peifang3";
 		
 		//排序
 		UIManager.FlushRank(ref m_YaojiangGrid, ref m_YaojiangItemScrollView, "no1");
@@ -667,7 +674,7 @@ public class YaojiangLogic : MonoBehaviour {
 	/// <param name="p_ItemId1">P_item identifier 1.</param>
 	/// <param name="p_ItemId2">P_item identifier 2.</param>
 	/// <param name="p_ItemId3">P_item identifier 3.</param>
-	public void StartCreateCheck(int p_ItemId1, int p_ItemId2, int p_ItemId3)
+	public void StartCreateCheck(int p_ItemId1, int p_ItemId2, int p_ItemId3, bool p_UseItem = true)
 	{			
 		m_StartButtonlabel.text = LanguageConfig.GetLanguageDefText("EventUIPanelLogicText17");
 		
@@ -690,9 +697,12 @@ public class YaojiangLogic : MonoBehaviour {
 			}
 			if( isLianjin && def.CheckEnough(p_ItemId1, p_ItemId2, p_ItemId3))
 			{
+				if(p_UseItem)
+				{
 				PlayerData.Additem(p_ItemId1, -1);
 				PlayerData.Additem(p_ItemId2, -1);
 				PlayerData.Additem(p_ItemId3, -1);
+				}
 				m_CurrentScrollKey = def.itemKeyID;
 				
 				StartCreate(ItemConfig.GetDefinition(def.targetItemId));
@@ -701,9 +711,12 @@ public class YaojiangLogic : MonoBehaviour {
 			}
 		}
 
+		if(p_UseItem)
+		{
 		PlayerData.Additem(p_ItemId1, -1);
 		PlayerData.Additem(p_ItemId2, -1);
 		PlayerData.Additem(p_ItemId3, -1);
+		}
 		//配方不匹配时产出失败品
 		StartCreate(ItemConfig.GetDefinition(10001));
 	}
@@ -990,9 +1003,10 @@ public class YaojiangLogic : MonoBehaviour {
 		m_PeifangItem2.SetItemActive(true);
 		m_PeifangItem3.SetItemActive(true);
 		
+		//读档恢复的制作: 材料在开始时已扣过
 		StartCreateCheck(m_PeifangItem1.m_YaojiangItemDef.id, 
 					m_PeifangItem2.m_YaojiangItemDef.id, 
-					m_PeifangItem3.m_YaojiangItemDef.id);
+					m_PeifangItem3.m_YaojiangItemDef.id, false);
 					
 		if(p_FinishTime >= 0)
 		{

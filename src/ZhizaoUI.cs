@@ -391,6 +391,7 @@ public class ZhizaoUI : MonoBehaviour
 		}
 		//广告标记
 		adMark = base.transform.Find("ADMark").gameObject;
+		adMark.transform.Find(isTieJiang ? "zhizao" : "lianjin");	//场景中ADMark下的标记(场景未带,按名补上)
 		UIEventListener.Get(adMark).onClick = ClickAdMarkButton;
 		ResetAdMark(adMark,string.Empty);
 		//时间计数

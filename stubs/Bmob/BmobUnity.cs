@@ -1,5 +1,6 @@
 // Stand-in for the Bmob cloud SDK (cn.bmob.api.BmobUnity and its callback, response, exception and debug types).
-// A local table store: each row is a JSON file <persistentDataPath>/Bmob/<table>/<objectId>.json.
+// A local table store: each row is a JSON file <store>/<table>/<objectId>.json, where <store> is the folder named by the
+// environment variable BMOB_STORE_DIR (one cloud for several save folders), else <persistentDataPath>/Bmob.
 // Create/Update/Get do the file work at once; their callbacks run on a later frame, from BmobUnity's Update.
 using System;
 using System.Collections.Generic;
@@ -127,7 +128,9 @@ namespace cn.bmob.api
 
         static string RowPath(string table, string objectId)
         {
-            return Path.Combine(Application.persistentDataPath, "Bmob", table, objectId + ".json");
+            // 云端的所在: 环境变量 BMOB_STORE_DIR 指定的文件夹(几个存档文件夹共用一处云端), 否则存档文件夹下的 Bmob
+            string store = Environment.GetEnvironmentVariable("BMOB_STORE_DIR");
+            return Path.Combine(string.IsNullOrEmpty(store) ? Path.Combine(Application.persistentDataPath, "Bmob") : store, table, objectId + ".json");
         }
 
         static Dictionary<string, JsonElement> Load(string table, string objectId)
