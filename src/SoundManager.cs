@@ -34,8 +34,8 @@ public class SoundManager : MonoBehaviour {
 			musicVolume = 1;
 			PlayerPrefs.SetString("soundFirstInit","init");
 		}else{
-			soundVolume = PlayerPrefs.GetFloat("soundVolume");
-			musicVolume = PlayerPrefs.GetFloat("musicVolume");
+			soundVolume = 0.01f * PlayerPrefs.GetFloat("soundVolume");
+			musicVolume = 0.01f * PlayerPrefs.GetFloat("musicVolume");
 		}
 
 		GameObject go = NGUITools.AddChild(this.gameObject, soundPrefab);

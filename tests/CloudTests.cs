@@ -20,8 +20,7 @@ public class CloudTests
     static string[] Typed(string first, string second) =>
         new[] { $"type {Panel}TextWrite/TextLabel {first}", $"type {Panel}TextWrite2/TextLabel {second}" };
 
-    static Dictionary<string, string> Prefs(string save) => File.ReadLines(Path.Combine(save, "PlayerPrefs.txt"))
-        .Select(l => l.Split('\t')).Where(p => p.Length == 3).ToDictionary(p => p[1], p => p[2]);
+    static Dictionary<string, string> Prefs(string save) => HostRun.Prefs(save);
 
     [Fact]
     public void UploadedVillageDownloadsIntoANewSaveFolderAfterAWrongPasswordIsRefusedAndTheCoolDownHolds()

@@ -1,6 +1,7 @@
 // Jobs of the smithy, hero work and the furnace, run as a user; rules of recipes and work pay.
 // Where a job is "when the time is up", a test moves the saved SystemTime / finish time back in
 // PlayerPrefs.txt between two runs: that stands for the wall-clock time passing, nothing else.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -15,8 +16,7 @@ public class CraftTests
     const string Furnace = UI + "YaojiangPanel/";
     static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
 
-    static string Pref(string save, string key) => File.ReadAllLines(Path.Combine(save, "PlayerPrefs.txt"))
-        .Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();
+    static string Pref(string save, string key) => HostRun.Prefs(save).GetValueOrDefault(key);
     static int Num(string save, string key) => int.Parse(Pref(save, key) ?? "0");
 
     // Moves a saved time (seconds) back, standing for that much wall-clock time passing.

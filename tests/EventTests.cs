@@ -27,9 +27,7 @@ public class EventTests
         return output.Skip(Math.Max(start, 0)).First(l => l.StartsWith(name));
     }
 
-    static Dictionary<string, string> Prefs(string save) =>
-        File.ReadAllLines(Path.Combine(save, "PlayerPrefs.txt")).Select(l => l.Split('\t'))
-            .Where(p => p.Length == 3).ToDictionary(p => p[1], p => p[2]);
+    static Dictionary<string, string> Prefs(string save) => HostRun.Prefs(save);
 
     [Fact]
     public void MarkShowsOnTheDungeonOfAnEventWhoseNeedsAreMetAndNotOnABuildingWhoseEventWaits()

@@ -1,5 +1,6 @@
 // Jobs of the expeditions: the world map, a team of three set out from the shop, the battle and its
 // skip, a restart mid-expedition; and the rules they rest on (battle rolls, loot, skills, unlocks).
+using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
@@ -34,8 +35,7 @@ public class ExpeditionTests
     };
 
     static string[] Run(params string[][] parts) => parts.SelectMany(p => p).ToArray();
-    static string Pref(string save, string key) =>
-        File.ReadLines(Path.Combine(save, "PlayerPrefs.txt")).Select(l => l.Split('\t')).Where(p => p.Length == 3 && p[1] == key).Select(p => p[2]).FirstOrDefault();
+    static string Pref(string save, string key) => HostRun.Prefs(save).GetValueOrDefault(key);
 
     [Fact]
     public void WorldMapShowsTheDungeonsOpenOrLockedWithTheirTitles()

@@ -1,5 +1,6 @@
 // Runs the start (host/) as a user would: a process on its own save folder, commands in, printed text out.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -30,6 +31,10 @@ public static class HostRun
         Log = log.Result;
         return output.Result;
     }
+
+    /// <summary>The save folder's PlayerPrefs file: key to value.</summary>
+    public static Dictionary<string, string> Prefs(string save) => File.ReadLines(Path.Combine(save, "PlayerPrefs.txt"))
+        .Select(l => l.Split('\t')).Where(p => p.Length == 3).ToDictionary(p => p[1], p => p[2]);
 
     /// <summary>What the last run wrote to standard error (Debug.Log lines).</summary>
     public static string Log { get; private set; }

@@ -1,5 +1,6 @@
 // Jobs of the gem market (a real-money order goes out and stays unpaid; a gem price is paid in gems) and of the
 // video ads the game offers (halve a craft, double the work gold, halve the dungeon's loot), run as a user.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -16,8 +17,7 @@ public class MarketTests
     const string Swamp = "click YewaiRoot/YewaiManager/YewaiMainBack/迷雾泥沼";
     const string Dungeon = UI + "DilaoInfoPanel/";
 
-    static string Pref(string save, string key) => File.ReadLines(Path.Combine(save, "PlayerPrefs.txt"))
-        .Select(l => l.Split('\t')).Where(p => p.Length == 3 && p[1] == key).Select(p => p[2]).FirstOrDefault();
+    static string Pref(string save, string key) => HostRun.Prefs(save).GetValueOrDefault(key);
 
     [Fact]
     public void MarketListsItsEntriesAndARealMoneyOrderComesBackUnpaidWhileAGemPriceIsPaidInGems()

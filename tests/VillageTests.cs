@@ -20,9 +20,7 @@ public class VillageTests
     static readonly string[] OpenBuildMenu = { $"click {U}/GameButton/BuildButton", "frames 80" };
     static readonly string[] Back = { $"click {U}/GameTitle/ReturnButton", "frames 80" };
 
-    static Dictionary<string, string> Prefs(string save) =>
-        File.ReadAllLines(Path.Combine(save, "PlayerPrefs.txt")).Select(l => l.Split('\t'))
-            .Where(p => p.Length == 3).ToDictionary(p => p[1], p => p[2]);
+    static Dictionary<string, string> Prefs(string save) => HostRun.Prefs(save);
 
     static string[] Run(string save, params string[][] parts) => HostRun.Run(save, parts.SelectMany(p => p).ToArray()).Split('\n');
 
