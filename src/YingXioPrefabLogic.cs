@@ -317,7 +317,7 @@ public class YingXioPrefabLogic : MonoBehaviour {
 		//武器加入话语信息
 		if(heroProfile.def.message_ReadyUI.Count >= tempWeaponShipei+1)
 		{
-			SetLiuyanLabel(heroProfile.def.message_ReadyUI[tempWeaponShipei]);
+			SetLiuyanLabel(heroProfile.def.ReplaceMessageHeroVillageName(heroProfile.def.message_ReadyUI[tempWeaponShipei]));
 		}
 	}
 	

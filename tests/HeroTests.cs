@@ -40,11 +40,13 @@ public class HeroTests
     [Fact]
     public void UnlockedHeroesStandInTheVillageReadyInTheShop()
     {
-        string output = HostRun.Run(HostRun.NewSave(), Run(StartTests.NewVillage(), new[] { "show HeroRoot" }));
+        string output = HostRun.Run(HostRun.NewSave(), Run(StartTests.NewVillage(), new[] { "show HeroRoot",
+            "click " + UI + "BuildingButton/ShopButton", "frames 80", "show " + UI + "ShopUI/YingxioBack" }));
 
         var heroes = Regex.Matches(output, @"\{hero (\S+) lv(\d+) (\S+)\}").Select(m => m.Groups[1].Value + " " + m.Groups[2].Value + " " + m.Groups[3].Value);
         Assert.Equal(new[] { "hero_001 1 ready", "hero_002 1 ready", "hero_003 1 ready", "hero_007 1 ready" }, heroes);
         Assert.Equal(4, Regex.Matches(output, @"heroRoot \(inactive\)").Count);   // waiting inside the shop, not walking
+        Assert.Equal(4, Regex.Matches(output, "LiuyanLabel \"Alice，").Count);    // their lines in the shop name the player
     }
 
     [Fact]
