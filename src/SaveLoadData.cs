@@ -86,6 +86,7 @@ public static class SaveLoadData
         SaveZhizaoData(true);
         SaveZhizaoData(false);
         SaveStandPointData();
+        SaveHomeItemData();
         if (GameSetting.gameManager != null && GameSetting.gameManager.dilaoMaoxianUpdateList != null)
         {
             foreach (DilaoMaoxianInfo info in GameSetting.gameManager.dilaoMaoxianUpdateList)
@@ -93,6 +94,29 @@ public static class SaveLoadData
                 DilaoMaoxianInfoSaveData(info);
             }
         }
+    }
+
+    /// <summary>
+    /// 家具的产出计时与存档时刻（HomeItemLogic.Init 读回）
+    /// </summary>
+    public static void SaveHomeItemData()
+    {
+        if (GameSetting.uiManager == null || GameSetting.uiManager.homeManager == null || GameSetting.uiManager.homeManager.floorList == null)
+        {
+            return;
+        }
+        foreach (HomeFloorLogic l_Floor in GameSetting.uiManager.homeManager.floorList)
+        {
+            foreach (GameObject l_ItemObj in l_Floor.floorFurnitureList)
+            {
+                HomeItemLogic l_Item = l_ItemObj.GetComponent<HomeItemLogic>();
+                if (l_Item.itemProfile != null)
+                {
+                    PlayerPrefs.SetFloat("HomeItemTime" + l_Item.itemProfile.def.id, l_Item.currentTime);
+                }
+            }
+        }
+        PlayerPrefs.SetString("HomeItemTime", GameSetting.GetSystemTime().ToString());
     }
 
     public static void SavePlayerData()

@@ -185,4 +185,16 @@ public class VillageTests
         Assert.Equal(0f, bed.currentTime);
         Assert.Equal(drops + 1, GameSetting.uiManager.dropItemManager.transform.childCount);
     }
+
+    [Fact]
+    public void FurnitureTimerIsSavedAndGoesOnAfterARestart()
+    {
+        string save = HostRun.NewSave();
+        Run(save, Village(OpenBuildMenu), BuildRow("home"), BuildRow("bed", true), Back, new[] { "frames 1600" });
+        float first = float.Parse(Prefs(save)["HomeItemTimebed01"]);
+        Assert.True(first > 0, "the autosave keeps the bed's timer");
+
+        Run(save, new[] { "frames 10", "click " + StartTests.Menu, "frames 1600" });
+        Assert.True(float.Parse(Prefs(save)["HomeItemTimebed01"]) >= first + 25);   // read back, then half a minute more
+    }
 }
