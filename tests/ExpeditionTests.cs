@@ -150,6 +150,34 @@ public class ExpeditionTests
         Assert.Equal(3, Regex.Matches(output, @"lv1 fsm_DilaoWait").Count);
     }
 
+    [Fact]
+    public void SkipWithTooFewGemsSaysSoSpendsNothingAndTheBattleGoesOn()
+    {
+        string save = HostRun.NewSave();
+        string ok = "click " + UI + "CommonUIRoot/CommonConfirmUI/OkButton", build = UI + "CreateSystemPanel/ScrollView/Grid/";
+        // The 14 gems go on a bed (2) and the home's second floor (12), as in the village's own test.
+        string[] spendGems =
+        {
+            "click " + UI + "GameButton/BuildButton", "frames 80", $"click {build}home/TextBack/LikeButton", "frames 20",
+            $"click {build}bed/TextBack/LikeButton", "frames 20", ok, "frames 20", "click " + UI + "GameTitle/ReturnButton", "frames 80",
+            "click " + UI + "BuildingButton/HomeButton", "frames 80", "click " + UI + "HomePanel/floor2/PlusButton", "frames 20", ok, "frames 20", ok, "frames 20",
+            "click " + UI + "GameTitle/ReturnButton", "frames 80",
+        };
+        string output = HostRun.Run(save, Run(StartTests.NewVillage(), spendGems, FirstSwamp, SendTeam, OpenSwamp, new[]
+        {
+            "click " + Panel + "DilaoButtonPanel/MaoxianButton", "frames 20", ok, "frames 20",
+            "show " + UI + "CommonUIRoot/CommonConfirmUI/Label", "show " + UI + "GameTitle", "frames 300", "show " + Panel + "DilaoButtonPanel", "show HeroRoot",
+        }));
+
+        Assert.Contains("Label \"钻石不足，要去商城看看吗？\"", output);
+        Assert.Contains("GemLabel \"0\"", output);
+        Assert.Contains("MaoxianLabel \"跳过\"", output);                            // still a battle to skip
+        Assert.Equal(3, Regex.Matches(output, @"lv1 fsm_DilaoWait").Count);
+        Assert.Equal("0", Pref(save, "Gem"));
+        Assert.Equal("dilaoMaoxian", Pref(save, "heroDataStatehero_007"));
+        Assert.Equal("0", Pref(save, "dilaoDataCompleteCount2000"));
+    }
+
     // ---- rules ----
 
     static DilaoMaoxianInfo Team(int dilaoId)
