@@ -46,8 +46,10 @@ public static class Program
 
     static void BuildScene()
     {
-        // As the scene has it: "UI Root" with UIRoot, GameManager and BmobUnity, its child UIManager inactive.
+        // As the scene has it: "UI Root" with UIRoot, GameManager, BmobUnity and PlayVideo, its child UIManager inactive.
         // The tree is built inactive and then switched on, so Awake runs as at a scene load.
+        // The scene holds no QuestionMarkCtrl: only QuestionMarkLogic adds them, as the game runs.
+        EngineHost.SceneLacks(typeof(QuestionMarkCtrl));
         GameObject root = GameObject.Find("UI Root");
         root.SetActive(false);
         GameObject uiManager = root.transform.Find("UIManager").gameObject;
@@ -55,6 +57,7 @@ public static class Program
         uiManager.AddComponent<UIManager>();
         root.AddComponent<UIRoot>();
         root.AddComponent<cn.bmob.api.BmobUnity>();
+        root.AddComponent<PlayVideo>();
         root.AddComponent<GameManager>();
         root.SetActive(true);
     }
@@ -84,13 +87,25 @@ public static class Program
                 for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.RunFrame();
                 break;
             case "click":
+            case "press":
+            case "release":
             {
                 GameObject go = Lookup(rest, output);
                 if (go == null) return;
-                EngineHost.PointerOver(go);
-                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                // A user touches only what is shown: active, with its collider (where it has one) enabled.
+                // A finger held down is let go wherever it is; the tap of the release reaches only what is shown.
+                bool shown = go.activeInHierarchy && !go.GetComponents<Collider>().Any(c => !c.enabled);
+                if (!shown) output.WriteLine("not shown: " + rest);
+                if (!shown && parts[0] != "release") return;
+                if (parts[0] == "click") EngineHost.PointerOver(go);
+                else if (parts[0] == "press") EngineHost.PointerDown(go);
+                else EngineHost.PointerUp();
+                if (parts[0] != "release") go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                if (parts[0] != "press")
+                {
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    if (shown) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                }
                 EngineHost.RunFrame();
                 break;
             }
@@ -104,9 +119,11 @@ public static class Program
                 GameObject go = Lookup(path, output);
                 if (go == null) return;
                 UIInput field = Has<UIInput>(go);
+                UISlider slider = Has<UISlider>(go);
                 if (field != null) field.value = text;
+                else if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                 else if (Has<UILabel>(go) != null) Has<UILabel>(go).text = text;
-                else output.WriteLine("no input or label at " + path);
+                else output.WriteLine("no input, slider or label at " + path);
                 break;
             }
             case "show":
@@ -155,6 +172,8 @@ public static class Program
         if (label != null && !string.IsNullOrEmpty(label.text)) text += " \"" + label.text.Replace("\n", "\\n") + "\"";
         UISprite sprite = Has<UISprite>(go);
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text += " [" + sprite.spriteName + "]";
+        UISlider slider = Has<UISlider>(go);
+        if (slider != null) text += " <" + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ">";
         UIWidget widget = Has<UIWidget>(go);
         if (widget != null && widget.alpha == 0f) text += " (clear)";
         MineBotAI bot = Has<MineBotAI>(go);

@@ -253,8 +253,8 @@ public class CreateSystemPrefabLogic : MonoBehaviour
         {
             //如果脂贝不够的话,弹出充值界面
             //0720 - 弹部分的文字提示窗
-            GameSetting.uiManager.ReturnUI();
             GameSetting.uiManager.GemNoEnough();
+            GameSetting.uiManager.ReturnUI();
             return;
         }
 

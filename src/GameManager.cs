@@ -173,7 +173,7 @@ public class GameManager : MonoBehaviour
     {
         BmobDebug.Register(print);
         BmobDebug.level = BmobDebug.Level.TRACE;
-        bMobUnity = gameObject.GetComponent<BmobUnity>();
+        bMobUnity = gameObject.GetComponent<cn.bmob.api.BmobUnity>();
     }
 
     public static void GetIosWebTime(string p_Text)

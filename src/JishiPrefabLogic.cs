@@ -179,8 +179,11 @@ public class JishiPrefabLogic : MonoBehaviour
 				this.m_FinishTime = (int)((float)this.m_FinishTime * 0.5f);
 			}
 		}
-		//prefab 里完成特效默认关闭
-		this.SetEffectActive(p_FinishTime == 0);
+		this.SetEffectActive(false); //重用的预制体先关掉上一件的完成特效
+		if (p_FinishTime == 0)
+		{
+			this.SetEffectActive(true);
+		}
 		this.l_StartTime = GameSetting.GetSystemTime();
 		UIEventListener.Get(base.gameObject).onClick = new UIEventListener.VoidDelegate(this.ClickJishi);
 		this.ResetUI(this.itemProfile);

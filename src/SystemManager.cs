@@ -72,6 +72,9 @@ public class SystemManager : MonoBehaviour
         UIEventListener.Get(ExitButton).onClick = ClickExitButton;
         //场景中云存档按钮的点击(场景未带,按名补上)
         UIEventListener.Get(transform.Find("button1").gameObject).onClick = p_Go => GameSetting.uiManager.ChangeToSaveSenceEffect();
+        //场景中音乐、音效滑条的变化回调(场景未带,按名补上)
+        EventDelegate.Add(transform.Find("MusicSlider").GetComponent<UISlider>().onChange, SetMusicValue);
+        EventDelegate.Add(transform.Find("SoundSlider").GetComponent<UISlider>().onChange, SetSoundValue);
 
         EnglishButton = transform.Find("LanguageEnglish").gameObject;
         ChineseButton = transform.Find("LanguageChinese").gameObject;

@@ -868,7 +868,7 @@ public partial class UIManager : MonoBehaviour
             SetObjectShowState(libraryManager.transform, false);
             SetObjectShowState(createSystemManager.transform, false);
             SetObjectShowState(homeManager.transform, false);
-            SetObjectShowState(startName.transform, false);
+            SetObjectShowState(startName.transform, false);//场景中起名界面默认隐藏(场景未带,在此设)
         }
 
     }

@@ -19,8 +19,11 @@ public class ExpeditionTests
     static readonly string[] ToMap = { "click " + UI + "GameButton/MapButton", "frames 60" };
     static readonly string[] Tap = { "click " + Map + "迷雾泥沼", "frames 60" };
     static readonly string[] OpenSwamp = ToMap.Concat(Tap).ToArray();
-    // The first tap on the swamp plays its story event (it pays 300); the next one opens the dungeon's panel.
-    static readonly string[] FirstSwamp = OpenSwamp.Concat(Enumerable.Repeat(new[] { "click " + UI + "EventPanel/NextButton", "frames 20" }, 5).SelectMany(c => c)).Concat(Tap).ToArray();
+    // The first tap on the swamp plays its story event: two steps, then its first choice twice (it pays 300); the next
+    // tap opens the dungeon's panel.
+    internal static readonly string[] SwampStory = { "click " + UI + "EventPanel/NextButton", "frames 20", "click " + UI + "EventPanel/NextButton",
+        "frames 20", "click " + UI + "EventPanel/Option1", "frames 20", "click " + UI + "EventPanel/Option1", "frames 60" };
+    static readonly string[] FirstSwamp = OpenSwamp.Concat(SwampStory).Concat(Tap).ToArray();
     // From the swamp's panel: start a match, confirm the team, open the shop, equip the first hero and send all three.
     static readonly string[] SendTeam =
     {

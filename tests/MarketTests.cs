@@ -56,7 +56,7 @@ public class MarketTests
             "click " + UI + "BuildingButton/SmithyButton", "frames 80",
             "click " + Smithy + "PeifangBack/ScrollView/Grid/10001", "click " + Smithy + "TianjiaButton", "frames 10",
             "show " + Smithy + "ADMark", "click " + Smithy + "ADMark", "frames 5", "show " + Dialog + "/Label", Ok, "frames 5",
-            "show " + Dialog + "/Label", "show " + Smithy + "JishiBack/ScrollView/Grid", "show " + Smithy + "ADMark",
+            "show " + Dialog + "/Label", "show " + Smithy + "JishiBack/ScrollView/Grid", "show " + Smithy + "ADMark", Ok, "frames 30",
             // A hero works half an hour (finished for gems); the ad doubles the gold.
             "click " + Smithy + "ClickPoint1", "frames 10", "click " + UI + "WorkUIRoot/ClickBar1", "click " + UI + "WorkUIRoot/ConfirmButton",
             "frames 30", "click " + Smithy + "Time1/GemIcon", "frames 10", Ok, "frames 60",
@@ -64,7 +64,7 @@ public class MarketTests
             Ok, "frames 60", "show " + UI + "GameTitle", "click " + UI + "GameTitle/ReturnButton", "frames 60",
             // The swamp: a team skips its battle and comes home; the loot buyer's ad halves the prices.
             "click " + UI + "GameButton/MapButton", "frames 60", Swamp, "frames 60",
-        }).Concat(Enumerable.Repeat(new[] { "click " + UI + "EventPanel/NextButton", "frames 20" }, 5).SelectMany(c => c)).Concat(new[]
+        }).Concat(ExpeditionTests.SwampStory).Concat(new[]
         {
             Swamp, "frames 60", "click " + Dungeon + "DilaoButtonPanel/MaoxianButton", "frames 20", Ok, "frames 100",
             "click " + UI + "GameButton/MapButton", "frames 100", "click " + UI + "BuildingButton/ShopButton", "frames 100",

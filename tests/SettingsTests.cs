@@ -1,4 +1,5 @@
-// Jobs of the settings panel (SystemPanel): the language switch, the help button's cool-down, the phone bonus code.
+// Jobs of the settings panel (SystemPanel): the language switch, the help button's cool-down, the phone bonus code,
+// the volumes.
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -40,6 +41,20 @@ public class SettingsTests
         string again = HostRun.Run(save, Restart.Concat(Open).Concat(Help)
             .Append($"click {Confirm}/OkButton").Append("show UI Root/UIManager/TipsPanel").ToArray());
         Assert.Contains("TipLabel \"Help is still cooling down.\"", again);
+    }
+
+    [Fact]
+    public void MusicAndSoundSlidersAreSavedAndComeBackAtTheirValuesAfterARestart()
+    {
+        string save = HostRun.NewSave();
+        HostRun.Run(save, StartTests.NewVillage().Concat(Open)
+            .Append($"type {Panel}/MusicSlider 0.3").Append($"type {Panel}/SoundSlider 0.75").ToArray());
+        Assert.Contains("musicVolume\t30", Prefs(save));                    // saved on the 0-100 scale
+        Assert.Contains("soundVolume\t75", Prefs(save));
+
+        string again = HostRun.Run(save, Restart.Append($"show {Panel}/MusicSlider").Append($"show {Panel}/SoundSlider").ToArray());
+        Assert.Contains("MusicSlider <0.30>", again);
+        Assert.Contains("SoundSlider <0.75>", again);
     }
 
     [Fact]

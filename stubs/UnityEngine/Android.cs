@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable):
 // there is no Java side. runOnUiThread runs its runnable, the static "currentActivity" is an object, and every other
-// call does nothing and answers the default.
+// call does nothing and answers the default. Once the game has the activity, the phone side sends the "AppStore" object
+// the web time (SendWebTime, unix seconds from this machine's clock) on its own, as the app does at start.
 using System;
 
 namespace UnityEngine
@@ -17,8 +18,13 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) => default(T);
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => default(T);
-        public T GetStatic<T>(string fieldName) =>
-            fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("android.app.Activity") : default(T);
+        public T GetStatic<T>(string fieldName)
+        {
+            if (fieldName != "currentActivity" || typeof(T) != typeof(AndroidJavaObject)) return default(T);
+            Engine.messages.Add(() => GameObject.Find("AppStore").SendMessage("SendWebTime",
+                "{\"timesec\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}", SendMessageOptions.DontRequireReceiver));
+            return (T)(object)new AndroidJavaObject("android.app.Activity");
+        }
         public void Dispose() { }
     }
 

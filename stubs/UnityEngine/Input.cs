@@ -1,6 +1,6 @@
 // Stand-in for Unity's Input, KeyCode, Touch and Physics: nothing is pressed unless the host says so
-// (EngineHost.PointerOver / HoldKey); a tap holds mouse button 0 down for one frame over its object, releases it
-// the next, and the ray casts of those frames hit that object.
+// (EngineHost.PointerOver / PointerDown / PointerUp / HoldKey); a tap holds mouse button 0 down for one frame over its
+// object, releases it the next, and the ray casts of those frames hit that object; a press holds it until let go.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +30,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static GameObject pendingPointer, pointer;
+        internal static bool pendingHold, pendingRelease, hold;
         internal static readonly List<KeyCode> pendingKeys = new List<KeyCode>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static bool pressFrame, releaseFrame, releaseNext;
@@ -38,18 +39,19 @@ namespace UnityEngine
         internal static void Clear()
         {
             pendingPointer = pointer = null; pendingKeys.Clear(); held.Clear(); down.Clear(); up.Clear();
-            pressFrame = releaseFrame = releaseNext = false; mouse = Vector3.zero;
+            pressFrame = releaseFrame = releaseNext = pendingHold = pendingRelease = hold = false; mouse = Vector3.zero;
         }
         internal static void BeginFrame()
         {
             up.Clear(); foreach (var k in held) up.Add(k); held.Clear(); down.Clear();
             foreach (var k in pendingKeys) { held.Add(k); down.Add(k); up.Remove(k); }
             pendingKeys.Clear();
-            releaseFrame = releaseNext; releaseNext = false; pressFrame = false;
-            if (!releaseFrame) pointer = null;
+            releaseFrame = releaseNext || (hold && pendingRelease); releaseNext = false; pressFrame = false;
+            if (pendingRelease) hold = pendingRelease = false;
+            if (!releaseFrame && !hold) pointer = null;
             if (pendingPointer != null)
             {
-                pointer = pendingPointer; pendingPointer = null; pressFrame = true; releaseNext = true; releaseFrame = false;
+                pointer = pendingPointer; pendingPointer = null; pressFrame = true; hold = pendingHold; releaseNext = !hold; releaseFrame = false;
                 if (pointer) { var p = pointer.transform.position; mouse = new Vector3(p.x, p.y, 0); }   // Camera's identity screen maths
             }
         }
@@ -78,13 +80,13 @@ namespace UnityEngine
             if (n.StartsWith("mouse ", StringComparison.OrdinalIgnoreCase) && int.TryParse(n.Substring(6), out var m)) return KeyCode.Mouse0 + m;
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
-        public static bool GetKey(KeyCode key) => held.Contains(key) || (key == KeyCode.Mouse0 && pressFrame);
+        public static bool GetKey(KeyCode key) => held.Contains(key) || (key == KeyCode.Mouse0 && (pressFrame || hold));
         public static bool GetKeyDown(KeyCode key) => down.Contains(key) || (key == KeyCode.Mouse0 && pressFrame);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key) || (key == KeyCode.Mouse0 && releaseFrame);
         public static bool GetKey(string name) => GetKey(ParseKey(name));
         public static bool GetKeyDown(string name) => GetKeyDown(ParseKey(name));
         public static bool GetKeyUp(string name) => GetKeyUp(ParseKey(name));
-        public static bool GetMouseButton(int button) => button == 0 && pressFrame;
+        public static bool GetMouseButton(int button) => button == 0 && (pressFrame || hold);
         public static bool GetMouseButtonDown(int button) => button == 0 && pressFrame;
         public static bool GetMouseButtonUp(int button) => button == 0 && releaseFrame;
         public static Vector3 mousePosition => mouse;

@@ -31,7 +31,13 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void RunFrame() => Engine.RunFrame();
         /// <summary>Next frame: mouse button 0 down over go; the frame after, up.</summary>
-        public static void PointerOver(GameObject go) => Input.pendingPointer = go;
+        public static void PointerOver(GameObject go) { Input.pendingPointer = go; Input.pendingHold = false; }
+        /// <summary>Next frame: mouse button 0 down over go, held until PointerUp.</summary>
+        public static void PointerDown(GameObject go) { Input.pendingPointer = go; Input.pendingHold = true; }
+        /// <summary>Next frame: the held mouse button 0 comes up.</summary>
+        public static void PointerUp() => Input.pendingRelease = true;
+        /// <summary>The scene holds no such component: a placeholder is not given one when it is asked for.</summary>
+        public static void SceneLacks(Type type) => Engine.sceneLacks.Add(type);
         /// <summary>Next frame: the key (KeyCode name or Unity key name) is held down.</summary>
         public static void HoldKey(string name) => Input.pendingKeys.Add(Input.ParseKey(name));
         public static bool QuitRequested => Engine.quitRequested;
@@ -45,6 +51,8 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Pending> invokes = new List<Pending>();
         internal static List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
+        internal static List<Action> messages = new List<Action>();   // sent from outside (the phone side), run at the next frame's start
+        internal static HashSet<Type> sceneLacks = new HashSet<Type>();
         internal static double time, realTime;
         internal static int frame;
         internal static bool quitRequested;
@@ -62,7 +70,7 @@ namespace UnityEngine
             PlayerPrefs.Flush();
             foreach (var g in roots.Where(r => r).SelectMany(r => r.Tree(true)).ToList()) { foreach (var c in g.comps) c.destroyed = true; g.destroyed = true; }
             foreach (var o in Resources.cache.Values) if (o != null) o.destroyed = true;
-            roots = new List<GameObject>(); startQueue.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+            roots = new List<GameObject>(); startQueue.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); messages.Clear(); sceneLacks.Clear();
             time = realTime = 0; frame = 0; Time.timeScale = 1f;
             quitRequested = false;
             dataPath = data ?? "."; persistentDataPath = persistent ?? ".";
@@ -163,7 +171,7 @@ namespace UnityEngine
         // from the inspector are the script's own to set, so they stay null).
         static readonly Assembly StubAsm = typeof(Object).Assembly;
         internal static bool CanFill(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
-            && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && !t.ContainsGenericParameters;
+            && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && !t.ContainsGenericParameters && !sceneLacks.Contains(t);
         // Unity's serializer leaves no public array, list or curve of a script null: they start empty.
         internal static void EmptyCollections(Component c)
         {
@@ -303,6 +311,7 @@ namespace UnityEngine
             if (frame > 0) { time += Time.deltaTime; realTime += Time.fixedStep; }
             frame++;
             Input.BeginFrame();
+            foreach (var m in messages.ToList()) { messages.Remove(m); m(); }
             for (int pass = 0; pass < 10; pass++)
             {
                 var ready = startQueue.Where(mb => mb && mb.awoken && !mb.started && mb.en && mb.go.IsLive).ToList();
