@@ -116,7 +116,7 @@ public class CangkuLogic : MonoBehaviour
     void ClickPlusButton(GameObject p_Button)
     {
         string l_Text1 = LanguageConfig.GetLanguageDefText("addFieldText1");
-        string l_Text2 = LanguageConfig.GetLanguageDefText("addFieldText2");
+        string l_Text2 = LanguageConfig.GetLanguageDefText("addCangkuText2");
         GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(l_Text1 + GetPlusNeedGem() + l_Text2, ClickPlusLogic);
     }
 

@@ -105,7 +105,6 @@ public class GameMenu : MonoBehaviour
         GameSetting.gameManager.soundManager.AddSound("click1");
         if (PlayerPrefs.GetInt(SAVEKEY_FIRSTENTER) == 0)
         {
-            PlayerPrefs.SetInt(SAVEKEY_FIRSTENTER, 1);
             EndMenu();
             GameSetting.uiManager.ClickStartButton();   //加载幕布中隐藏菜单,显示起名界面
             return;

@@ -94,6 +94,8 @@ public class HotelManager : MonoBehaviour {
         m_HotelHeroDict = new Dictionary<string, HotelPrefabLogic>();
         waitSleepHeroList = new List<MineBotAI>();
         m_DeletePrefab = null;
+        //场景里设的值: 酒店原有3张床位, 再加上用"+"买的床位(存在 PlayerPrefs "HotelSleepCount")
+        HotelSleepCount = 3 + PlayerPrefs.GetInt("HotelSleepCount");
         //根据酒店床位数添加床位
         for (int i = 0; i < HotelSleepCount; i++)
         {
@@ -282,6 +284,8 @@ public class HotelManager : MonoBehaviour {
     /// </summary>
     public void ClickPlusButton()
     {
+        HotelSleepCount++;
+        PlayerPrefs.SetInt("HotelSleepCount", PlayerPrefs.GetInt("HotelSleepCount") + 1);
         AddEmptyTestUI();
         ResetChildPlusButton();
     }

@@ -290,11 +290,11 @@ public class KuangPrefabLogic : MonoBehaviour
                 return;
             }
             if (m_PrefabType != "dilao")
-                m_ItemCost = m_KuangDef._itemCost;
+                m_ItemCost = (int)(m_KuangDef._itemCost * KuangDiscountRate);
             
             if (PlayerData.money < m_ItemCost)
             {
-                int gemToMoneyNeedGem = GameSetting.GetGemToMoneyNeedGem(-(PlayerData.money - m_KuangDef._itemCost));
+                int gemToMoneyNeedGem = GameSetting.GetGemToMoneyNeedGem(-(PlayerData.money - m_ItemCost));
                 string strongboxStr = LanguageConfig.GetLanguageDefText("gemToMoney1");
                 string affordStr = LanguageConfig.GetLanguageDefText("gemToMoney2");
                 GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(strongboxStr + gemToMoneyNeedGem + affordStr, BuyKuangByGem, BuyKuangCancelLogic, string.Empty);
@@ -337,7 +337,7 @@ public class KuangPrefabLogic : MonoBehaviour
 
     private void BuyKuangByGem(GameObject p_Obj)
     {
-        int costGem = PlayerData.money - m_KuangDef._itemCost;
+        int costGem = PlayerData.money - m_ItemCost;
         int gemToMoneyNeedGem = GameSetting.GetGemToMoneyNeedGem(-costGem);
         if (PlayerData.gem < gemToMoneyNeedGem)
         {

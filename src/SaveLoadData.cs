@@ -464,16 +464,19 @@ public static class SaveLoadData
         YaojiangLogic l_Logic = GameSetting.uiManager != null ? (p_IsTieJiang ? GameSetting.uiManager.yaojiangLogic : GameSetting.uiManager.lianJinYaojiangLogic) : null;
         string l_Key = p_IsTieJiang ? YAOJIANGTIEJIANG : YAOJIANGLIANJIN;
         bool l_Lock = p_IsTieJiang ? yaojiangSaveLock : lianjinyaojiangSaveLock;
+        //摇奖开始的制作配方槽是空的: 存摇奖选的配方的材料
+        ItemFormulaDef l_Formula = l_Logic == null || string.IsNullOrEmpty(l_Logic.m_CurrentScrollKey) ? null : ItemFormulaConfig.GetDefinition(l_Logic.m_CurrentScrollKey);
+        bool l_Slots = l_Logic != null && l_Logic.m_PeifangItem1.m_YaojiangItemDef != null && l_Logic.m_PeifangItem2.m_YaojiangItemDef != null && l_Logic.m_PeifangItem3.m_YaojiangItemDef != null;
         if (l_Logic == null || !l_Lock || PlayerPrefs.GetString(l_Key + "State") == "init"
             || (l_Logic.m_YaojiangState != "start" && l_Logic.m_YaojiangState != "finish")
-            || l_Logic.m_PeifangItem1.m_YaojiangItemDef == null || l_Logic.m_PeifangItem2.m_YaojiangItemDef == null || l_Logic.m_PeifangItem3.m_YaojiangItemDef == null)
+            || (!l_Slots && l_Formula == null))
         {
             return;
         }
         PlayerPrefs.SetString(l_Key + "State", "create");
-        PlayerPrefs.SetInt(l_Key + "Peifang1", l_Logic.m_PeifangItem1.m_YaojiangItemDef.id);
-        PlayerPrefs.SetInt(l_Key + "Peifang2", l_Logic.m_PeifangItem2.m_YaojiangItemDef.id);
-        PlayerPrefs.SetInt(l_Key + "Peifang3", l_Logic.m_PeifangItem3.m_YaojiangItemDef.id);
+        PlayerPrefs.SetInt(l_Key + "Peifang1", l_Slots ? l_Logic.m_PeifangItem1.m_YaojiangItemDef.id : l_Formula.createList[0].objectID);
+        PlayerPrefs.SetInt(l_Key + "Peifang2", l_Slots ? l_Logic.m_PeifangItem2.m_YaojiangItemDef.id : l_Formula.createList[1].objectID);
+        PlayerPrefs.SetInt(l_Key + "Peifang3", l_Slots ? l_Logic.m_PeifangItem3.m_YaojiangItemDef.id : l_Formula.createList[2].objectID);
         PlayerPrefs.SetInt(l_Key + "FinishTime", l_Logic.m_FinishTime);
         PlayerPrefs.SetString(l_Key + "SystemTime", GameSetting.GetSystemTime().ToString());
     }

@@ -55,7 +55,7 @@ public class StartName : MonoBehaviour {
 			return;
 		}
 
-		if(m_VillageName.IndexOf(" ")>=0 || m_VillageName.IndexOf("@")>=0 || m_VillageName.IndexOf("#")>=0 ){
+		if(m_VillageName.IndexOf(" ")>=0 || m_VillageName.IndexOf("@")>=0 || m_VillageName.IndexOf("#")>=0 || GameSetting.gameManager.GetStringInBanList(m_VillageName) || GameSetting.gameManager.GetStringInBanList(m_PlayerName)){
 			string tip = LanguageConfig.GetLanguageDefText("nameHasSpecialText");
 			uiManager.TanChuTip(tip,"normal",false);
 			isClick = false;
@@ -65,6 +65,7 @@ public class StartName : MonoBehaviour {
 		PlayerData.ChangeCunName(m_VillageName);
 		PlayerData.ChangePlayerName(m_PlayerName);
 		SaveLoadData.SavePlayerData();
+		PlayerPrefs.SetInt(GameMenu.SAVEKEY_FIRSTENTER, 1);   //起好名字才算进入过游戏
 		UIManager.SetObjectInvisible(gameObject);
 		uiManager.ClickEnterVillage();
 	}

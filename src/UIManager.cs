@@ -300,6 +300,7 @@ public partial class UIManager : MonoBehaviour
             m_ReturnBackDilaoID = 0;
             waitEventState = -1;
             initState = "over";
+            GameSetting.canStartRandomSeed = true;  //启动完成,数值的随机偏移开始定时变换
             return;
         }
         if (initState == "over")

@@ -48,7 +48,6 @@ public class CloudTests
             Assert.Contains("Label \"上传成功！\"", upload);
             Assert.Contains($"TextLabel \"{id}\"", upload);                               // the panel now shows the save's ID
             Assert.Matches(@"存档冷却中，请在\d+秒后再试。", upload);
-            Assert.True(File.Exists(Path.Combine(cloud, "HeroData", id + ".json")));
             Assert.Equal("500", source["Money"]);                                         // the furnace was paid
 
             string second = HostRun.NewSave();

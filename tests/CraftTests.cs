@@ -76,6 +76,7 @@ public class CraftTests
             "click " + UI + "WorkUIRoot/ClickBar1", "click " + UI + "WorkUIRoot/ConfirmButton", "frames 20",
             "show " + Smithy + "Time1"));
         Assert.Contains("TimeLabel \"30分钟\"", output);
+        Assert.Contains("ExpLabel \"经验：少\"", output);         // no figure: the experience grows with the hero's level
         Assert.Matches("Time1 \"(30分|29分)", output);
         string hero = Pref(save, "heroDataStatehero_001") == "tiejiang" ? "hero_001"
             : new[] { "hero_002", "hero_003", "hero_007" }.First(h => Pref(save, "heroDataState" + h) == "tiejiang");
@@ -96,21 +97,22 @@ public class CraftTests
     static readonly string[] BuildAndOpenFurnace =
     {
         "click " + UI + "GameButton/BuildButton", "frames 60",
-        "click " + UI + "CreateSystemPanel/ScrollView/Grid/furnace/TextBack/LikeButton", "frames 10",
-        "click " + Ok, "frames 100", "click " + UI + "GameTitle/ReturnButton", "frames 60",
+        "click " + UI + "CreateSystemPanel/ScrollView/Grid/furnace/TextBack/LikeButton", "frames 110",
+        "click " + UI + "GameTitle/ReturnButton", "frames 60",
         "click " + UI + "BuildingButton/FurnaceButton", "frames 100",
     };
 
     [Fact]
-    public void FurnaceReelsShowARecipeThatIsMixedFinishedWithGemsAndCollected()
+    public void FurnaceReelsShowARecipeThatIsMixedKeptOverARestartFinishedWithGemsAndCollected()
     {
         string save = HostRun.NewSave();
         string output = HostRun.Run(save, Village(BuildAndOpenFurnace.Concat(new[] {
             "click " + Furnace + "BackPanel/ShouqiButton", "frames 500",
             "show " + Furnace + "ScrollBack1", "show " + Furnace + "ScrollBack2", "show " + Furnace + "ScrollBack3",
-            "click " + Furnace + "BackPanel/StartButton", "frames 10", "show " + Furnace + "BackPanel",
+            "click " + Furnace + "BackPanel/StartButton", "frames 10", "show " + Furnace + "BackPanel" }).ToArray()));
+        output += HostRun.Run(save, Restart.Concat(new[] { "click " + UI + "BuildingButton/FurnaceButton", "frames 100",
             "click " + Furnace + "BackPanel/StartButton", "frames 5", "click " + Ok, "frames 100",
-            "show " + Furnace + "BackPanel", "click " + Furnace + "BackPanel/FinishItem", "frames 10" }).ToArray()));
+            "show " + Furnace + "BackPanel", "click " + Furnace + "BackPanel/FinishItem", "frames 10" }).ToArray());
 
         // Each reel heads with its ingredient of a recipe the stock can pay: 短剑 or 木锤.
         string[] reels = output.Split("ScrollBack").Skip(1).Take(3)
@@ -144,6 +146,18 @@ public class CraftTests
         Assert.Contains("FinishItem [duanjian]", again);
         Assert.Equal(2, Num(save, "ItemList101"));
         Assert.Equal(3, Num(save, "ItemList10001"));
+    }
+
+    [Fact]
+    public void SmithsRequestLeavesAQuestInfoThatPointsOnToThePlainsGate()
+    {
+        string save = HostRun.NewSave();
+        string marks = UI + "QuestMarkRoot/", next = "click " + UI + "EventPanel/NextButton", option = "click " + UI + "EventPanel/Option1";
+        HostRun.Run(save, Village("click " + UI + "GameButton/MapButton", "frames 60", "click " + marks + "Dilao2000", "frames 60",
+            next, "frames 2", next, "frames 2", option, "frames 2", option, "frames 60"));
+        string again = HostRun.Run(save, Restart.Concat(new[] { "click " + marks + "Village102", "frames 60",
+            next, "frames 20", next, "frames 20", next, "frames 60", "show " + UI + "QuestInfoPanel" }).ToArray());
+        Assert.Contains("Label \"去平原闸口的路通了，去看看吧。\"", again);
     }
 
     [Fact]

@@ -86,12 +86,14 @@ public class EventTests
         File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith("s\tkuangLogicTime\t")
             ? "s\tkuangLogicTime\t" + (long.Parse(l.Split('\t')[2]) - 3600) : l));
 
-        string[] output = Run(save, Restart, new[] { "show " + Marks, $"click {Marks}/KuangIsFull108", "frames 80", $"show {U}/KuangPanel/NumLabel" });
+        string[] output = Run(save, Restart, new[] { "show " + Marks, $"click {Marks}/KuangIsFull108", "frames 80", $"show {U}/KuangPanel/NumLabel",
+            $"show {U}/KuangPanel/TimeLabel" });
 
         Assert.Equal("KuangIsFull108", Line(output, "KuangIsFull108"));
         Assert.Equal("ShopHasHero106", Line(output, "ShopHasHero106"));
         Assert.Equal("ZhizaoIsComplete102 (clear)", Line(output, "ZhizaoIsComplete102"));   // nothing is being crafted
         Assert.Equal("NumLabel \"35/35\"", Line(output, "NumLabel"));
+        Assert.Equal("TimeLabel", Line(output, "TimeLabel"));                 // full: the timer stops
     }
 
     // ---- rules ----

@@ -126,7 +126,7 @@ public class ExpeditionTests
             "click " + hotel + "1/PlusButton", "frames 20", "show " + UI + "CommonUIRoot/CommonConfirmUI/Label",
             "click " + UI + "CommonUIRoot/CommonConfirmUI/OkButton", "frames 20",
             "show " + UI + "HotelPanel/ScrollView", "show " + UI + "GameTitle",
-            "frames 4500", "show HeroRoot",
+            "frames 4500", "show HeroRoot", "show " + UI + "HotelPanel/ScrollView/Grid",
         }));
 
         Assert.Contains($"MoneyLabel \"{1400 - loot.Sum(l => l.num * l.cost)}\"", output);   // the player paid for what was bought
@@ -136,6 +136,7 @@ public class ExpeditionTests
         Assert.Contains("GemLabel \"12\"", output);                              // a bed bought for a gem
         Assert.Matches(@"\n\s+4\r?\n\s+HeroIcon", output);
         Assert.Equal("0", Pref(save, "heroDataTiredPointhero_002"));                // rested and out of bed
+        Assert.Matches(@"^Grid\r?\n\s+1\r?\n", output[output.LastIndexOf("\nGrid")..].TrimStart());   // the beds stay
         Assert.All(new[] { "hero_002", "hero_003", "hero_007" }, h => Assert.Equal("shop", Pref(save, "heroDataState" + h)));
     }
 

@@ -30,17 +30,19 @@ public class StartTests
     }
 
     [Fact]
-    public void NamingRefusesShortAndSpecialNamesAndKeepsGoodOnesAcrossARestart()
+    public void NamingRefusesShortSpecialAndBannedNamesAndKeepsGoodOnesAcrossARestart()
     {
         string save = HostRun.NewSave();
         var commands = new[] { "frames 10", "click " + Menu, "frames 60" }
             .Concat(NameVillage("ab", "Alice")).Append("show UI Root/UIManager/TipsPanel")
             .Concat(NameVillage("Oak@Hill", "Alice")).Append("show UI Root/UIManager/TipsPanel")
+            .Concat(NameVillage("Oakvale", "客服Bob"))       // a word of the ban list in the player's name
             .Append($"show {Names}").ToArray();
         string refused = HostRun.Run(save, commands);
         Assert.Contains("名字太短了。", refused);
         Assert.Contains("名字里有不能使用的字。", refused);
         Assert.DoesNotContain("villageLabel \"Oak@Hill\"", refused);
+        Assert.False(HostRun.Prefs(save).ContainsKey("CunName"));
 
         HostRun.Run(save, NewVillage());
         string again = HostRun.Run(save, "frames 10", "click " + Menu, "frames 60", "show UI Root/UIManager/GameTitle");

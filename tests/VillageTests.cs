@@ -37,13 +37,14 @@ public class VillageTests
         string save = HostRun.NewSave();
         string[] output = Run(save, StartTests.NewVillage(), OpenBuildMenu,
             BuildRow("furnace"),                                   // 500 money, 3 iron: the start holds them
-            BuildRow("house", true),                               // lacks 300 money and 2 glass: 2 gems
+            BuildRow("house", true), new[] { $"show {Build}pot" },  // lacks 300 money and 2 glass: 2 gems; the pot waits for the swamp
             BuildRow("home", true), BuildRow("building_tj01", true), // 6 and 5 gems: 1 gem left
             BuildRow("mine"), new[] { $"show {U}/CommonUIRoot" }, new[] { Ok, "frames 60", $"show {U}/CommonUIRoot" },
             Back, new[] { $"show {U}/BuildingButton", "show SenceManager/VillageMainBack", $"show {U}/GameTitle" });
 
         Assert.Contains("Label \"材料不足，花费3钻石补足吗？\"", output.Select(l => l.Trim()));
         Assert.Contains("Label \"钻石不足，要去商城看看吗？\"", output.Select(l => l.Trim()));
+        Assert.Equal("LikeLabel \"未解锁\"", Line(output, "LikeLabel", "pot"));
         Assert.Equal("FurnaceButton", Line(output, "FurnaceButton"));
         Assert.Equal("AlchemyButton", Line(output, "AlchemyButton"));
         Assert.Equal("HomeButton", Line(output, "HomeButton"));
@@ -83,27 +84,55 @@ public class VillageTests
     }
 
     [Fact]
-    public void MineAndForestBringItemsOverTimeThePlayerBuysOneAndStorageIsExpanded()
+    public void MineAndForestBringItemsOverTimeThePlayerBuysOneWithGemsForTheLackAndStorageIsExpanded()
     {
         string save = HostRun.NewSave();
         string K = U + "/KuangPanel";
-        string[] output = Run(save, StartTests.NewVillage(), OpenBuildMenu, BuildRow("mine"), BuildRow("forest"), Back,
+        string[] output = Run(save, StartTests.NewVillage(), OpenBuildMenu, BuildRow("mine"), BuildRow("forest"), BuildRow("furnace", true), Back,
             new[] { $"click {U}/BuildingButton/MineButton", "frames 80", $"show {K}/NumLabel", "frames 3000",
                     $"show {K}/NumLabel", $"show {K}/ScrollBack/ScrollView/Grid/Kuang0",
-                    $"click {K}/ScrollBack/ScrollView/Grid/Kuang0", "frames 200", $"show {K}/NumLabel", $"show {U}/GameTitle",
+                    $"click {K}/ScrollBack/ScrollView/Grid/Kuang0", "frames 20", Ok, "frames 200", $"show {K}/NumLabel", $"show {U}/GameTitle",
                     $"click {K}/PlusButton", "frames 20", Ok, "frames 20", $"show {K}/NumLabel" },
             Back, new[] { $"click {U}/BuildingButton/ForestButton", "frames 80", $"show {U}/ForestPanel/NumLabel" });
 
         var labels = output.Where(l => l.StartsWith("NumLabel")).ToArray();
         Assert.Equal(new[] { "NumLabel \"0/35\"", "NumLabel \"1/35\"", "NumLabel \"0/35\"", "NumLabel \"0/40\"" }, labels.Take(4));
-        Assert.StartsWith("NumLabel \"", labels[4]);                 // the forest has run since it was built
-        string item = Line(output, "Kuang0 [");
-        int price = int.Parse(Line(output, "CostLabel").Split('"')[1].TrimEnd('垣'));
-        Assert.Equal($"MoneyLabel \"{300 - price}\"", Line(output, "MoneyLabel"));
+        Assert.Equal("NumLabel \"1/35\"", labels[4]);               // the forest has run a minute since it was built
+        Assert.Equal("KuangLabel \"1\"", Line(output, "KuangLabel"));   // the mine's one item, before it is bought
+        Assert.Equal("MoneyLabel \"0\"", Line(output, "MoneyLabel"));   // the furnace left 0: a gem pays the price shown, no more
         var prefs = Prefs(save);
-        Assert.Equal("8", prefs["Gem"]);                           // 14 at the start, 6 for five more places
+        Assert.Equal("5", prefs["Gem"]);                           // 14 at the start, 2 for the furnace, 1 for the item, 6 for five more places
         Assert.Equal("1", prefs[SaveLoadData.MINE + "PlusCount"]);
-        Assert.NotNull(item);
+    }
+
+    [Fact]
+    public void HotelHasItsBedsAndABedBoughtWithAGemIsKeptAfterARestart()
+    {
+        string save = HostRun.NewSave();
+        string[] openHotel = { $"click {U}/BuildingButton/HotelButton", "frames 100" };
+        Run(save, StartTests.NewVillage(), openHotel, new[] { $"click {U}/HotelPanel/ScrollView/Grid/3/PlusButton", "frames 20", Ok, "frames 20" });
+        string[] output = Run(save, new[] { "frames 10", "click " + StartTests.Menu, "frames 60" }, openHotel, new[] { $"show {U}/HotelPanel/ScrollView/Grid" });
+
+        Assert.Equal(new[] { "1", "2", "3", "4" }, output.Where(l => l.StartsWith("  ") && !l.StartsWith("   ")).Select(l => l.Trim()));
+        Assert.Equal("13", Prefs(save)["Gem"]);
+    }
+
+    [Fact]
+    public void HeldPressOnAWarehouseItemShowsItsInfoUntilReleasedAndAShortPressShowsNothing()
+    {
+        string G = U + "/CangkuPanel/ScrollBack/ScrollView/Grid/", Info = $"show {U}/ItemInfoPanel/Back";
+        string[] output = Run(HostRun.NewSave(), StartTests.NewVillage(), new[] { $"click {U}/GameButton/ItemButton", "frames 80",
+            $"press {G}Item0", "frames 30", Info, $"release {G}Item0", "frames 30", Info,
+            $"press {G}Item5", "frames 30", Info, $"release {G}Item5", "frames 30",
+            $"press {G}Item2", $"release {G}Item2", "frames 30", Info });
+
+        string[] backs = output.Where(l => l.StartsWith("Back")).ToArray();
+        string[] names = output.Where(l => l.Contains("ItemNameLabel")).Select(l => l.Trim()).ToArray();
+        string[] texts = output.Where(l => l.Contains("ItemInfoLabel")).Select(l => l.Trim()).ToArray();
+        Assert.Equal(new[] { "Back", "Back (clear)", "Back", "Back (clear)" }, backs);   // shown while held, closed on release
+        Assert.Equal(new[] { "木材", "木材", "短剑", "短剑" }.Select(n => $"ItemNameLabel \"{n}\""), names);   // the short press on the leaf: nothing
+        Assert.Equal("ItemInfoLabel \"制作装备和道具用的材料。\"", texts[0]);
+        Assert.Equal("ItemInfoLabel \"铁匠打造的武器。\"", texts[2]);
     }
 
     [Fact]
@@ -112,13 +141,14 @@ public class VillageTests
         string save = HostRun.NewSave();
         string[] output = Run(save, StartTests.NewVillage(),
             new[] { $"click {U}/GameButton/ItemButton", "frames 80", $"show {U}/CangkuPanel",
-                    $"click {U}/CangkuPanel/PlusButton", "frames 20", Ok, "frames 20", $"show {U}/CangkuPanel/MaxLabel" });
+                    $"click {U}/CangkuPanel/PlusButton", "frames 20", $"show {U}/CommonUIRoot/CommonConfirmUI/Label", Ok, "frames 20", $"show {U}/CangkuPanel/MaxLabel" });
 
         Assert.Equal("Item0 [wood]", Line(output, "Item0"));
         Assert.Equal("KuangLabel \"5\"", Line(output, "KuangLabel", "Item0"));
         Assert.Equal("Item7 [huifuyao]", Line(output, "Item7"));
         Assert.Equal("MaxLabel \"99\"", Line(output, "MaxLabel"));
         Assert.Equal("MaxLabel \"198\"", output.Last(l => l.Trim().StartsWith("MaxLabel")).Trim());
+        Assert.Contains("Label \"花费6钻石提高每种道具的存放上限吗？\"", output.Select(l => l.Trim()));
         var prefs = Prefs(save);
         Assert.Equal("1", prefs[CangkuLogic.PlusCangKuSaveKey]);
         Assert.Equal("8", prefs["Gem"]);
@@ -134,35 +164,18 @@ public class VillageTests
                     $"click {D}/ScrollBack/ScrollView/Grid/m_KuangPrefab(Clone)", "frames 5",   // one wood
                     $"click {D}/MainBack/ClickMark", "frames 5",
                     $"click {D}/ScrollBack/ScrollView/Grid/m_KuangPrefab(Clone)", "frames 5",   // the other 4 wood
-                    $"show {U}/GameTitle" }, Back, new[] { $"show {U}/BuildingButton/DealButton" });
+                    $"show {U}/GameTitle", $"click {U}/GameTitle/ReturnButton", $"show {U}/TipsPanel", "frames 80", $"show {U}/BuildingButton/DealButton" });
 
         Assert.Equal("m_KuangPrefab(Clone) [wood]", Line(output, "m_KuangPrefab(Clone)"));
         int price = int.Parse(new string(Line(output, "CostLabel").Split('"')[1].TakeWhile(char.IsDigit).ToArray()));
         Assert.Equal($"MoneyLabel \"{1000 + 5 * price}\"", Line(output, "MoneyLabel"));
         Assert.Equal("DealButton (inactive)", output.Last(l => l.Trim().StartsWith("DealButton")).Trim());
+        Assert.DoesNotContain("TipLabel \"return\"", output.Select(l => l.Trim()));   // closing the trader shows no tip
         var prefs = Prefs(save);
         Assert.Equal("0", prefs["ItemList101"]);
         Assert.True(long.Parse(prefs["DealTime"]) > GameSetting.GetSystemTime() + 1700);
     }
 
-    [Fact]
-    public void MineStorageFillsWhileAwayUpToItsPlacesAndThenTheTimerStops()
-    {
-        string save = HostRun.NewSave();
-        HostRun.Run(save, Village(OpenBuildMenu).Concat(BuildRow("mine")).ToArray());
-        // An hour passes on the wall clock: the save's last mine time moves back (60 places' worth at 60 s each).
-        string file = Path.Combine(save, "PlayerPrefs.txt");
-        long hourAgo = GameSetting.GetSystemTime() - 3600;
-        File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith("s\tkuangLogicTime\t") ? "s\tkuangLogicTime\t" + hourAgo : l));
-
-        string[] output = HostRun.Run(save, "frames 10", "click " + StartTests.Menu, "frames 60",
-            $"click {U}/BuildingButton/MineButton", "frames 80", $"show {U}/KuangPanel/NumLabel", $"show {U}/KuangPanel/TimeLabel").Split('\n');
-
-        Assert.Equal("NumLabel \"35/35\"", Line(output, "NumLabel"));
-        Assert.Equal("TimeLabel", Line(output, "TimeLabel"));
-        var prefs = Prefs(save);
-        Assert.Equal("35", prefs["kuangItemCount"]);
-    }
     [Fact]
     public void FurnitureShowsItsMarkWhenItsTimeIsUpAndATapDropsAnItem()
     {
