@@ -1,6 +1,6 @@
 // Stand-in for NGUI's widgets and roots: UIRect, UIWidget, UIBasicSprite, UISprite, UILabel, UIPanel, UIRoot,
 // UIAtlas, UIViewport. They hold what the scripts set (text, sprite names, colours, sizes, depths, alpha) and
-// draw nothing; UIRoot scales its object as NGUI does.
+// draw nothing; UIRoot scales its object to the screen.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -23,7 +23,7 @@ public class UIWidget : UIRect
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple, Sliced }
     protected Type mType = Type.Simple;
     protected float mFillAmount = 1f;
 
@@ -45,9 +45,7 @@ public class UILabel : UIWidget
     string mText = "";
 
     public string text { get => mText; set => mText = value ?? ""; }
-    public int fontSize = 16;
-    public int spacingX = 0, spacingY = 0;
-    public bool supportEncoding = true;
+    public int spacingX = 0;
     public Color gradientTop = Color.white;
     public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
 }
@@ -56,9 +54,6 @@ public class UIAtlas : MonoBehaviour { }
 
 public class UIPanel : UIRect
 {
-    public delegate void OnClippingMoved(UIPanel panel);
-    public OnClippingMoved onClipMove;
-
     float mAlpha = 1f;
     int mDepth = 0;
     Vector2 mClipOffset = Vector2.zero;
@@ -66,54 +61,18 @@ public class UIPanel : UIRect
     public override float alpha { get => mAlpha; set => mAlpha = Mathf.Clamp01(value); }
     public int depth { get => mDepth; set => mDepth = value; }
     // Where the panel's view sits in its own space; a scroll view moves it opposite to its content.
-    public Vector2 clipOffset
-    {
-        get => mClipOffset;
-        set
-        {
-            if (Mathf.Abs(mClipOffset.x - value.x) > 0.001f || Mathf.Abs(mClipOffset.y - value.y) > 0.001f)
-            {
-                mClipOffset = value;
-                onClipMove?.Invoke(this);
-            }
-        }
-    }
+    public Vector2 clipOffset { get => mClipOffset; set => mClipOffset = value; }
 }
 
-// The root of the UI: a virtual screen activeHeight pixels high, mapped to 2 world units as NGUI does.
+// The root of the UI: a virtual screen activeHeight pixels high (the screen's own), mapped to 2 world units.
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
+    public int activeHeight => Screen.height;
 
-    public Scaling scalingStyle = Scaling.Flexible;
-    public int manualWidth = 1280, manualHeight = 720, minimumHeight = 320, maximumHeight = 1536;
-    public bool fitWidth = false, fitHeight = true;
-
-    public int activeHeight
+    void Start()
     {
-        get
-        {
-            float w = Screen.width, h = Screen.height, aspect = w / h;
-            bool flexible = scalingStyle == Scaling.Flexible
-                || (scalingStyle == Scaling.ConstrainedOnMobiles && !Application.isMobilePlatform);
-            if (flexible)
-                return Mathf.RoundToInt(h < minimumHeight ? minimumHeight : h > maximumHeight ? maximumHeight : h);
-            float initialAspect = (float)manualWidth / manualHeight;
-            if (fitWidth && fitHeight) return initialAspect > aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-            if (fitWidth) return Mathf.RoundToInt(manualWidth / aspect);
-            if (fitHeight) return manualHeight;
-            return initialAspect < aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-        }
-    }
-
-    protected virtual void Start() { Update(); }
-
-    void Update()
-    {
-        float calcActiveHeight = activeHeight;
-        if (calcActiveHeight <= 0f) return;
-        float size = 2f / calcActiveHeight;
-        if (transform.localScale != new Vector3(size, size, size)) transform.localScale = new Vector3(size, size, size);
+        float size = 2f / activeHeight;
+        transform.localScale = new Vector3(size, size, size);
     }
 }
 

@@ -30,14 +30,10 @@ namespace UnityEngine
         public static int frameCount => Engine.frame;
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-
     public static class Application
     {
         static Application() => Engine.RegisterEncodings();
         public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string dataPath => Engine.dataPath;
         public static string persistentDataPath => Engine.persistentDataPath;
         public static void Quit() => Engine.quitRequested = true;
