@@ -14,7 +14,6 @@ public class CloudTests
     const string Panel = UI + "SavePanel/BounsMainBack/";
     const string Dialog = UI + "CommonUIRoot/CommonConfirmUI";
     const string Ok = "click " + Dialog + "/OkButton";
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
     static readonly string[] OpenSave = { "click " + UI + "GameTitle/SystemButton", "frames 30", "click " + UI + "SystemPanel/button1", "frames 30" };
 
     static string[] Typed(string first, string second) =>
@@ -55,7 +54,7 @@ public class CloudTests
                 .Concat(Typed(id, "wrong1")).Concat(new[] { "click " + Panel + "buttonLabel2/button", "frames 10", Ok, "frames 60", "show " + Dialog + "/Label", Ok, "frames 20" })
                 .Concat(Typed(id, "secret1")).Concat(new[] { "click " + Panel + "buttonLabel2/button", "frames 10", Ok, "frames 120" }).ToArray());
             Assert.Contains("Label \"存档ID或密码错误。\"", download);
-            string again = HostRun.Run(second, Restart.Concat(new[] { "show " + UI + "GameTitle", "show HeroRoot" }).ToArray());
+            string again = HostRun.Run(second, StartTests.Restart.Concat(new[] { "show " + UI + "GameTitle", "show HeroRoot" }).ToArray());
             var loaded = Prefs(second);                  // heroes come home to the shop; their load state is the start's own
 
             Assert.Contains("villageLabel \"Oakvale\"", again);

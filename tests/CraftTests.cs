@@ -14,7 +14,6 @@ public class CraftTests
     const string Jishi = Smithy + "JishiBack/ScrollView/Grid/jishiPrefab(Clone)";
     const string Ok = UI + "CommonUIRoot/CommonConfirmUI/OkButton";
     const string Furnace = UI + "YaojiangPanel/";
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
 
     static string Pref(string save, string key) => HostRun.Prefs(save).GetValueOrDefault(key);
     static int Num(string save, string key) => int.Parse(Pref(save, key) ?? "0");
@@ -56,7 +55,7 @@ public class CraftTests
 
         // A restart keeps the queue; when the leather armour's time is up it is collected into the stock.
         TimePasses(save, "zhizaoSystemTime", 100);
-        string again = HostRun.Run(save, Restart.Concat(new[] {
+        string again = HostRun.Run(save, StartTests.Restart.Concat(new[] {
             "click " + UI + "BuildingButton/SmithyButton", "frames 100", "show " + Smithy + "JishiBack",
             "click " + Jishi, "frames 20", "show " + UI + "GameTitle" }).ToArray());
         Assert.Contains("Icon [pijia]", again);
@@ -82,7 +81,7 @@ public class CraftTests
             : new[] { "hero_002", "hero_003", "hero_007" }.First(h => Pref(save, "heroDataState" + h) == "tiejiang");
 
         TimePasses(save, "heroDataWorkFinishTime" + hero, 1800);
-        string again = HostRun.Run(save, Restart.Concat(new[] {
+        string again = HostRun.Run(save, StartTests.Restart.Concat(new[] {
             "click " + UI + "BuildingButton/SmithyButton", "frames 100", "show " + UI + "TipsPanel",
             // The gold: the offer of an ad for double pay is declined, then the pay is taken.
             "click " + Smithy + "WorkBouns1", "frames 5", "click " + UI + "CommonUIRoot/CommonConfirmUI/CancelButton",
@@ -110,7 +109,7 @@ public class CraftTests
             "click " + Furnace + "BackPanel/ShouqiButton", "frames 500",
             "show " + Furnace + "ScrollBack1", "show " + Furnace + "ScrollBack2", "show " + Furnace + "ScrollBack3",
             "click " + Furnace + "BackPanel/StartButton", "frames 10", "show " + Furnace + "BackPanel" }).ToArray()));
-        output += HostRun.Run(save, Restart.Concat(new[] { "click " + UI + "BuildingButton/FurnaceButton", "frames 100",
+        output += HostRun.Run(save, StartTests.Restart.Concat(new[] { "click " + UI + "BuildingButton/FurnaceButton", "frames 100",
             "click " + Furnace + "BackPanel/StartButton", "frames 5", "click " + Ok, "frames 100",
             "show " + Furnace + "BackPanel", "click " + Furnace + "BackPanel/FinishItem", "frames 10" }).ToArray());
 
@@ -140,7 +139,7 @@ public class CraftTests
         Assert.Equal(101, Num(save, "yaojiangTiejiangPeifang3"));
 
         TimePasses(save, "yaojiangTiejiangSystemTime", 100);
-        string again = HostRun.Run(save, Restart.Concat(new[] {
+        string again = HostRun.Run(save, StartTests.Restart.Concat(new[] {
             "click " + UI + "BuildingButton/FurnaceButton", "frames 100", "show " + Furnace + "BackPanel",
             "click " + Furnace + "BackPanel/FinishItem", "frames 10" }).ToArray());
         Assert.Contains("FinishItem [duanjian]", again);
@@ -155,7 +154,7 @@ public class CraftTests
         string marks = UI + "QuestMarkRoot/", next = "click " + UI + "EventPanel/NextButton", option = "click " + UI + "EventPanel/Option1";
         HostRun.Run(save, Village("click " + UI + "GameButton/MapButton", "frames 60", "click " + marks + "Dilao2000", "frames 60",
             next, "frames 2", next, "frames 2", option, "frames 2", option, "frames 60"));
-        string again = HostRun.Run(save, Restart.Concat(new[] { "click " + marks + "Village102", "frames 60",
+        string again = HostRun.Run(save, StartTests.Restart.Concat(new[] { "click " + marks + "Village102", "frames 60",
             next, "frames 20", next, "frames 20", next, "frames 60", "show " + UI + "QuestInfoPanel" }).ToArray());
         Assert.Contains("Label \"去平原闸口的路通了，去看看吧。\"", again);
     }

@@ -15,7 +15,6 @@ public class EventTests
     const string Marks = U + "/QuestMarkRoot";
     const string Panel = U + "/EventPanel";
     static readonly string[] ToMap = { $"click {U}/GameButton/MapButton", "frames 60" };
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
 
     static string[] Run(string save, params string[][] parts) =>
         HostRun.Run(save, parts.SelectMany(p => p).ToArray()).Split('\n').Select(l => l.Trim()).ToArray();
@@ -65,7 +64,7 @@ public class EventTests
         Assert.Equal("true", prefs["10004isComplete"]);
         Assert.Equal("1", prefs["ItemList11006"]);
 
-        output = Run(save, Restart, new[] { "show " + Marks, $"show {U}/QuestInfoPanel", $"click {U}/QuestInfoPanel", "frames 60",
+        output = Run(save, StartTests.Restart, new[] { "show " + Marks, $"show {U}/QuestInfoPanel", $"click {U}/QuestInfoPanel", "frames 60",
             $"show {U}/QuestPointPanel", $"click {U}/QuestPointPanel/ExitButton", "frames 60" }, ToMap, new[] { "show " + Marks });
         Assert.Equal("Village102", Line(output, "Village102"));              // the smith's event is next
         Assert.Equal("Label \"去铁匠铺看看吧。\"", Line(output, "Label", "QuestInfoPanel"));
@@ -86,7 +85,7 @@ public class EventTests
         File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith("s\tkuangLogicTime\t")
             ? "s\tkuangLogicTime\t" + (long.Parse(l.Split('\t')[2]) - 3600) : l));
 
-        string[] output = Run(save, Restart, new[] { "show " + Marks, $"click {Marks}/KuangIsFull108", "frames 80", $"show {U}/KuangPanel/NumLabel",
+        string[] output = Run(save, StartTests.Restart, new[] { "show " + Marks, $"click {Marks}/KuangIsFull108", "frames 80", $"show {U}/KuangPanel/NumLabel",
             $"show {U}/KuangPanel/TimeLabel" });
 
         Assert.Equal("KuangIsFull108", Line(output, "KuangIsFull108"));

@@ -118,7 +118,7 @@ public class ExpeditionTests
 
         var buy = loot.SelectMany(l => Enumerable.Repeat(new[] { $"click {Panel}DropItemScrollView/Grid/DropItem{l.id}2000", "frames 20" }, l.num).SelectMany(c => c));
         string hotel = UI + "HotelPanel/ScrollView/Grid/";
-        string output = HostRun.Run(save, Run(new[] { "frames 10", "click " + StartTests.Menu, "frames 60" }, OpenSwamp, buy.ToArray(), new[]
+        string output = HostRun.Run(save, Run(StartTests.Restart, OpenSwamp, buy.ToArray(), new[]
         {
             "frames 600", "show " + UI + "GameTitle", "show HeroRoot",
             "click " + UI + "GameButton/MapButton", "frames 100", "click " + UI + "BuildingButton/HotelButton", "frames 100",
@@ -146,7 +146,7 @@ public class ExpeditionTests
         string save = HostRun.NewSave();
         HostRun.Run(save, Run(StartTests.NewVillage(), FirstSwamp, SendTeam));
         Thread.Sleep(3000);
-        string output = HostRun.Run(save, Run(new[] { "frames 10", "click " + StartTests.Menu, "frames 60" }, OpenSwamp,
+        string output = HostRun.Run(save, Run(StartTests.Restart, OpenSwamp,
             new[] { "show " + Panel + "DilaoButtonPanel", "show HeroRoot" }));
 
         Assert.True(int.Parse(Regex.Match(HostRun.Log, @"l_ThroughTIme:(\d+)").Groups[1].Value) >= 3);

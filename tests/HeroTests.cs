@@ -13,7 +13,6 @@ public class HeroTests
     const string UI = "UI Root/UIManager/";
     const string Hero1 = "HeroRoot/hero_001heroParent/hero_001hero/heroRoot/hero";
     const string Tap = "click " + Hero1;
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
     // In the shop: hand the first hero the short sword and send it out to the fields.
     static readonly string[] SendOut =
     {
@@ -66,7 +65,7 @@ public class HeroTests
     {
         string save = HostRun.NewSave();
         HostRun.Run(save, Run(StartTests.NewVillage(), SendOut));
-        string away = HostRun.Run(save, Run(Restart, new[] { "show HeroRoot", Tap, "frames 100", "show " + UI + "DilaoInfoPanel/DilaoHeroScrollBack" }, FinishAndPay));
+        string away = HostRun.Run(save, Run(StartTests.Restart, new[] { "show HeroRoot", Tap, "frames 100", "show " + UI + "DilaoInfoPanel/DilaoHeroScrollBack" }, FinishAndPay));
         Assert.Contains("{hero hero_001 lv1 fsm_DilaoWait}", away);                 // still on its run, the others home
         Assert.Equal(3, Regex.Matches(away, @"lv1 ready\}").Count);
         Assert.Matches(@"WuqiIcon \[duanjian\]", away);                             // with the sword it set out with
@@ -74,7 +73,7 @@ public class HeroTests
         string exp = Pref(save, "heroDataExphero_001");
         Assert.NotEqual("i0", exp);                                                  // the run paid experience
 
-        string back = HostRun.Run(save, Run(Restart, new[] { "frames 1600", "show HeroRoot" }));   // past an autosave
+        string back = HostRun.Run(save, Run(StartTests.Restart, new[] { "frames 1600", "show HeroRoot" }));   // past an autosave
         Assert.Contains("hero_001hero (inactive) {hero hero_001 lv1 wait}", back);   // in bed at the hotel
         Assert.Equal(exp, Pref(save, "heroDataExphero_001"));
         Assert.Equal("s" + "sleep", Pref(save, "heroDataStatehero_001"));

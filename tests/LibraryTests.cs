@@ -9,7 +9,6 @@ using Xunit;
 public class LibraryTests
 {
     const string U = "UI Root/UIManager";
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
     static readonly string[] Claim = { $"click {U}/DayBounsPanel/back", "frames 60", $"show {U}/DayBounsPanel/back", $"show {U}/GameTitle/MoneyLabel" };
 
     // The keys AppStore.SuccessBuyGem21 writes for the pack: the library, its accessory, the accessory slot.
@@ -52,13 +51,13 @@ public class LibraryTests
         Assert.Contains("MoneyLabel \"1500\"", first);                           // day 1: 500 gold
         Assert.Contains("back (clear)", first);
 
-        string again = HostRun.Run(save, Restart.Append($"show {U}/DayBounsPanel/back").ToArray());
+        string again = HostRun.Run(save, StartTests.Restart.Append($"show {U}/DayBounsPanel/back").ToArray());
         Assert.Contains("back (clear)", again);                                  // not again on the same day
 
         string file = Path.Combine(save, "PlayerPrefs.txt");                     // a day passes
         File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith("i\tdayBouns")
             ? string.Join("\t", l.Split('\t').Take(2)) + "\t" + (int.Parse(l.Split('\t')[2]) - 1) : l));
-        string next = HostRun.Run(save, Restart.Append($"show {U}/DayBounsPanel/back").Concat(Claim).ToArray());
+        string next = HostRun.Run(save, StartTests.Restart.Append($"show {U}/DayBounsPanel/back").Concat(Claim).ToArray());
         Assert.Contains("back\n", next.Replace("\r", ""));
         Assert.Contains("MoneyLabel \"2100\"", next);                            // day 2: 600 gold
     }

@@ -11,7 +11,6 @@ public class SettingsTests
     const string Confirm = "UI Root/UIManager/CommonUIRoot/CommonConfirmUI";
     static readonly string[] Open = { "click UI Root/UIManager/GameTitle/SystemButton", "frames 10" };
     static readonly string[] Help = { $"click {Panel}/buttonHelp", "frames 5" };
-    static readonly string[] Restart = { "frames 10", "click " + StartTests.Menu, "frames 60" };
 
     static string Prefs(string save) => File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt"));
 
@@ -38,7 +37,7 @@ public class SettingsTests
         Assert.Contains("HelpButtonTime", Prefs(save));
         Assert.Contains("languageState\tenglish", Prefs(save));
 
-        string again = HostRun.Run(save, Restart.Concat(Open).Concat(Help)
+        string again = HostRun.Run(save, StartTests.Restart.Concat(Open).Concat(Help)
             .Append($"click {Confirm}/OkButton").Append("show UI Root/UIManager/TipsPanel").ToArray());
         Assert.Contains("TipLabel \"Help is still cooling down.\"", again);
     }
@@ -52,7 +51,7 @@ public class SettingsTests
         Assert.Contains("musicVolume\t30", Prefs(save));                    // saved on the 0-100 scale
         Assert.Contains("soundVolume\t75", Prefs(save));
 
-        string again = HostRun.Run(save, Restart.Append($"show {Panel}/MusicSlider").Append($"show {Panel}/SoundSlider").ToArray());
+        string again = HostRun.Run(save, StartTests.Restart.Append($"show {Panel}/MusicSlider").Append($"show {Panel}/SoundSlider").ToArray());
         Assert.Contains("MusicSlider <0.30>", again);
         Assert.Contains("SoundSlider <0.75>", again);
     }

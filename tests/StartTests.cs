@@ -15,9 +15,11 @@ public class StartTests
         $"click {Names}/ShopButton", "frames 5",
     };
 
+    /// <summary>The commands that take a started game past its menu (a saved village opens; a new save reaches the naming screen).</summary>
+    public static readonly string[] Restart = { "frames 10", "click " + Menu, "frames 60" };
+
     /// <summary>The commands that take a new save from the menu into a village named Oakvale.</summary>
-    public static string[] NewVillage() =>
-        new[] { "frames 10", "click " + Menu, "frames 60" }.Concat(NameVillage("Oakvale", "Alice")).Append("frames 50").ToArray();
+    public static string[] NewVillage() => Restart.Concat(NameVillage("Oakvale", "Alice")).Append("frames 50").ToArray();
 
     [Fact]
     public void NewSaveStartsIntoItsVillageWithTheStartingMoney()
@@ -33,7 +35,7 @@ public class StartTests
     public void NamingRefusesShortSpecialAndBannedNamesAndKeepsGoodOnesAcrossARestart()
     {
         string save = HostRun.NewSave();
-        var commands = new[] { "frames 10", "click " + Menu, "frames 60" }
+        var commands = Restart
             .Concat(NameVillage("ab", "Alice")).Append("show UI Root/UIManager/TipsPanel")
             .Concat(NameVillage("Oak@Hill", "Alice")).Append("show UI Root/UIManager/TipsPanel")
             .Concat(NameVillage("Oakvale", "客服Bob"))       // a word of the ban list in the player's name
@@ -45,7 +47,7 @@ public class StartTests
         Assert.False(HostRun.Prefs(save).ContainsKey("CunName"));
 
         HostRun.Run(save, NewVillage());
-        string again = HostRun.Run(save, "frames 10", "click " + Menu, "frames 60", "show UI Root/UIManager/GameTitle");
+        string again = HostRun.Run(save, Restart.Append("show UI Root/UIManager/GameTitle").ToArray());
         Assert.Contains("villageLabel \"Oakvale\"", again);
     }
 }

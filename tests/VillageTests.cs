@@ -111,7 +111,7 @@ public class VillageTests
         string save = HostRun.NewSave();
         string[] openHotel = { $"click {U}/BuildingButton/HotelButton", "frames 100" };
         Run(save, StartTests.NewVillage(), openHotel, new[] { $"click {U}/HotelPanel/ScrollView/Grid/3/PlusButton", "frames 20", Ok, "frames 20" });
-        string[] output = Run(save, new[] { "frames 10", "click " + StartTests.Menu, "frames 60" }, openHotel, new[] { $"show {U}/HotelPanel/ScrollView/Grid" });
+        string[] output = Run(save, StartTests.Restart, openHotel, new[] { $"show {U}/HotelPanel/ScrollView/Grid" });
 
         Assert.Equal(new[] { "1", "2", "3", "4" }, output.Where(l => l.StartsWith("  ") && !l.StartsWith("   ")).Select(l => l.Trim()));
         Assert.Equal("13", Prefs(save)["Gem"]);
