@@ -27,7 +27,7 @@ public class AdManager
         if (gameManager.adType == AdType.BAIDU)
         {
             //渠道自己的视频广告，结果由渠道回调
-            CallMainActivity("com.Smeltery.HeroVillage.BaiduSDK", "ShowVideoAd");
+            CallMainActivity("ShowVideoAd");
             return;
         }
         int mode = gameManager.platformType == PlatformType.UC ? UCAdMode : HeroAdMode;
@@ -74,7 +74,7 @@ public class AdManager
         {
             return;
         }
-        CallMainActivity("com.Smeltery.HeroVillage.MainActivity", "ShowBanner", p_State);
+        CallMainActivity("ShowBanner", p_State);
     }
 
     static void MuteBGM()
@@ -86,7 +86,7 @@ public class AdManager
         GameSetting.gameManager.soundManager.ChangeBgmVolume(0, false);
     }
 
-    static void CallMainActivity(string p_ClassName, string p_Method, params object[] p_Args)
+    static void CallMainActivity(string p_Method, params object[] p_Args)
     {
         AndroidMessageListener listener = GameSetting.uiManager.androidAdListener;
         if (listener == null || listener.jo == null)
@@ -95,10 +95,7 @@ public class AdManager
         }
         listener.jo.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            using (AndroidJavaClass jc = new AndroidJavaClass(p_ClassName))
-            {
-                jc.CallStatic(p_Method, p_Args);
-            }
+            listener.jo.Call(p_Method, p_Args);
         }));
     }
 }

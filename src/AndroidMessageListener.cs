@@ -91,10 +91,7 @@ public class AndroidMessageListener : MonoBehaviour
         }
         jo.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.Smeltery.HeroVillage.MainActivity"))
-            {
-                jc.CallStatic("ShowInstlAd");
-            }
+            jo.Call("ShowInstlAd");
         }));
     }
 

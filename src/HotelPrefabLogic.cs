@@ -490,6 +490,7 @@ public class HotelPrefabLogic : MonoBehaviour {
 
     public void SetPlusButtonShoeClose(bool p_ShowState)
     {
+        plusButton.SetActive(p_ShowState);
     }
 
     public void CheckHeroLayer()

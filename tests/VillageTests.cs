@@ -110,7 +110,11 @@ public class VillageTests
     {
         string save = HostRun.NewSave();
         string[] openHotel = { $"click {U}/BuildingButton/HotelButton", "frames 100" };
-        Run(save, StartTests.NewVillage(), openHotel, new[] { $"click {U}/HotelPanel/ScrollView/Grid/3/PlusButton", "frames 20", Ok, "frames 20" });
+        string[] bought = Run(save, StartTests.NewVillage(), openHotel, new[] { $"click {U}/HotelPanel/ScrollView/Grid/3/PlusButton", "frames 20", Ok, "frames 20",
+            $"show {U}/HotelPanel/ScrollView/Grid", $"click {U}/HotelPanel/ScrollView/Grid/1/PlusButton" });
+        Assert.Equal(new[] { "PlusButton (inactive)", "PlusButton (inactive)", "PlusButton (inactive)", "PlusButton" },
+            bought.Where(l => l.Trim().StartsWith("PlusButton")).Select(l => l.Trim()));   // the "+" moves to the last bed
+        Assert.Contains($"not shown: {U}/HotelPanel/ScrollView/Grid/1/PlusButton", bought);
         string[] output = Run(save, StartTests.Restart, openHotel, new[] { $"show {U}/HotelPanel/ScrollView/Grid" });
 
         Assert.Equal(new[] { "1", "2", "3", "4" }, output.Where(l => l.StartsWith("  ") && !l.StartsWith("   ")).Select(l => l.Trim()));
