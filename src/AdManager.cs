@@ -86,7 +86,7 @@ public class AdManager
         GameSetting.gameManager.soundManager.ChangeBgmVolume(0, false);
     }
 
-    static void CallMainActivity(string p_Method, params object[] p_Args)
+    public static void CallMainActivity(string p_Method, params object[] p_Args)
     {
         AndroidMessageListener listener = GameSetting.uiManager.androidAdListener;
         if (listener == null || listener.jo == null)

@@ -89,10 +89,7 @@ public class AndroidMessageListener : MonoBehaviour
         {
             return;
         }
-        jo.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-        {
-            jo.Call("ShowInstlAd");
-        }));
+        AdManager.CallMainActivity("ShowInstlAd");
     }
 
     /// <summary>
