@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BuildingConfig
 {
@@ -288,7 +289,7 @@ public class BuildingConfig
             if (isDebug)
                 Debug.LogError(index + ":" + item[index] + "    Length:" + item[index].Length);
             // Parses the cell as a float and scales it by 60, so 1.5 becomes 90.
-            p_BuildingDef.giveItemTimeInterval = float.Parse(item[index]);
+            p_BuildingDef.giveItemTimeInterval = float.Parse(item[index], CultureInfo.InvariantCulture);
             p_BuildingDef.giveItemTimeInterval = p_BuildingDef.giveItemTimeInterval * 60;
 
         }
@@ -522,7 +523,7 @@ public class BuildingConfig
                 Debug.LogError(index + ":" + item[index] + "    Length:" + item[index].Length);
             // Columns 12 and 13 parse as floats and columns 14 and 15 as integers, so a width
             // written as 1.5 makes int.Parse throw.
-            p_BuildingDef.spritePlusX = float.Parse(item[index]);
+            p_BuildingDef.spritePlusX = float.Parse(item[index], CultureInfo.InvariantCulture);
         }
         else
         {
@@ -534,7 +535,7 @@ public class BuildingConfig
         {
             if (isDebug)
                 Debug.LogError(index + ":" + item[index] + "    Length:" + item[index].Length);
-            p_BuildingDef.spritePlusY = float.Parse(item[index]);
+            p_BuildingDef.spritePlusY = float.Parse(item[index], CultureInfo.InvariantCulture);
         }
         else
         {

@@ -1,5 +1,8 @@
 // Rules of the data layer: CSV text through CSVProvider into the tables the config loaders read.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using Xunit;
 
 [Collection("game")]
@@ -23,5 +26,34 @@ public class ConfigTests
         ConfigDataConllection.configs.Remove("LanguageConfig");
         if (table != null) ConfigDataConllection.configs["LanguageConfig"] = table;
         LanguageConfig.defs = null;
+    }
+
+    [Fact]
+    public void DecimalCellsReadTheSameWhereTheDeviceWritesACommaForTheDecimalPoint()
+    {
+        foreach (string name in new[] { "CommonConfig", "BuildingConfig" })
+            ConfigDataConllection.configs[name] = CSVProvider.CSVStringToTableData(
+                File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Config", name + ".csv")), false);
+        Func<float[]> read = () =>
+        {
+            GameSetting.LoadCsv();
+            BuildingConfig.LoadCsv(null);
+            BuildingDef furnace = BuildingConfig.GetDefinition("103");
+            return new[] { GameSetting.BiliToAtkRate, GameSetting.ZhiliToAtkRate, GameSetting.MinDefence, GameSetting.YanzhiToDefRate,
+                           GameSetting.ZouweiToCD, GameSetting.HaoyunToFleeRate, GameSetting.PiqiToCritRate, furnace.spritePlusX, furnace.spritePlusY };
+        };
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            float[] expected = read();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(expected, read());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            read();
+        }
     }
 }
