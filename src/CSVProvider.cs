@@ -283,7 +283,7 @@ public class CSVProvider
 
             for (int i = 0; i < list.Length; ++i)
             {
-                collection[i] = float.Parse(list[i]);
+                collection[i] = float.Parse(list[i], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
