@@ -63,7 +63,7 @@ public class CloudMoveLogic : MonoBehaviour
 
         if(moveSwitch)
         {
-            this.transform.Translate(dir * moveSpeed * Time.deltaTime);
+            this.transform.Translate(dir * moveSpeed * Time.deltaTime, Space.World);
             if(Vector3.Distance(this.transform.position, targetPos) < 0.01f || CheckPos())
             {
                 this.transform.position = targetPos;
