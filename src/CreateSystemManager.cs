@@ -67,7 +67,7 @@ public class CreateSystemManager : MonoBehaviour
 
 	/// <summary>
 	/// The list and prefab are created only when null, so calling Init again keeps the existing
-	/// rows and appends rows for every building that qualifies at that moment.
+	/// rows and appends rows only for qualifying buildings that do not have a row yet.
 	/// </summary>
 	public void Init(){
 		if(m_CreatePrefabList == null)
@@ -88,7 +88,7 @@ public class CreateSystemManager : MonoBehaviour
 			if(itemProfile.buildingState == "noBuild")
 			{
 				//2. 检查是否拥有该建筑所需的 建筑条件
-				if(CheckUnlockNeddCreateBuilding(itemProfile.def))
+				if(CheckUnlockNeddCreateBuilding(itemProfile.def) && !m_CreatePrefabList.Exists(p => p.m_BuildingProfile.buildingID == itemProfile.def.id))
 				{
                     //3. 创建UI列表
                     GameObject	itemObj = NGUITools.AddChild(m_Grid.gameObject, m_CreateSystemPrefab);

@@ -36,12 +36,14 @@ public class VillageTests
     {
         string save = HostRun.NewSave();
         string[] output = Run(save, StartTests.NewVillage(), OpenBuildMenu,
+            new[] { "key A", "frames 5", $"show {U}/CreateSystemPanel/ScrollView/Grid" },   // A lists the rows again, adding none
             BuildRow("furnace"),                                   // 500 money, 3 iron: the start holds them
             BuildRow("house", true), new[] { $"show {Build}pot" },  // lacks 300 money and 2 glass: 2 gems; the pot waits for the swamp
             BuildRow("home", true), BuildRow("building_tj01", true), // 6 and 5 gems: 1 gem left
             BuildRow("mine"), new[] { $"show {U}/CommonUIRoot" }, new[] { Ok, "frames 60", $"show {U}/CommonUIRoot" },
             Back, new[] { $"show {U}/BuildingButton", "show SenceManager/VillageMainBack", $"show {U}/GameTitle" });
 
+        Assert.Single(output, l => l.Trim() == "furnace");
         Assert.Contains("Label \"材料不足，花费3钻石补足吗？\"", output.Select(l => l.Trim()));
         Assert.Contains("Label \"钻石不足，要去商城看看吗？\"", output.Select(l => l.Trim()));
         Assert.Equal("LikeLabel \"未解锁\"", Line(output, "LikeLabel", "pot"));
