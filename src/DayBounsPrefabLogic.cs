@@ -19,6 +19,10 @@ public class DayBounsPrefabLogic : MonoBehaviour {
     /// </summary>
     private ItemDef l_ItemDef = null;
     /// <summary>
+    /// Set when Reset falls back to gold for an entry whose picked item is unknown.
+    /// </summary>
+    private bool l_PayGold = false;
+    /// <summary>
     /// Looks up the child objects effect, Icon, dayLabel and itemLabel by name; the other methods
     /// use these fields, so it has to be called first.
     /// </summary>
@@ -34,6 +38,7 @@ public class DayBounsPrefabLogic : MonoBehaviour {
     {
         dayBounsDef = p_BounsDef;
         string l_Name = string.Empty;
+        l_PayGold = false;
         if (dayBounsDef.bounsItemIDs.Length == 1 && dayBounsDef.bounsItemIDs[0] == 666)
         {
             icon.spriteName = "Gold";
@@ -68,7 +73,7 @@ public class DayBounsPrefabLogic : MonoBehaviour {
             {
                 GameSetting.uiManager.AddOnguiList("dayBounsError", "每日奖励出错！出错代码:" + dayBounsDef.bounsNum);
                 icon.spriteName = "Gold";
-                dayBounsDef.bounsItemIDs[0] = 666;
+                l_PayGold = true;
                 icon.width = (int)(icon.width * 0.7f);
                 icon.height = (int)(icon.height * 0.7f);
                 l_Name = LanguageConfig.GetLanguageDefText("EventUIPanelLogicText3");
@@ -106,7 +111,7 @@ public class DayBounsPrefabLogic : MonoBehaviour {
         // The current day is stored before anything is paid.
         PlayerPrefs.SetInt(DayBounsManager.DayBounsTimeSaveKey,(int)GameSetting.GetDay());
 
-        if (dayBounsDef.bounsItemIDs.Length == 1 && dayBounsDef.bounsItemIDs[0] == 666)
+        if (l_PayGold || (dayBounsDef.bounsItemIDs.Length == 1 && dayBounsDef.bounsItemIDs[0] == 666))
         {
             // One gold drop per 500 gold, truncated, but at least one: 500 gives 1, 1900 gives 3,
             // 2200 gives 4.
