@@ -216,7 +216,7 @@ public class DilaoAnimManager : MonoBehaviour {
                 }
             }
         }
-        if (monsterAnim != null) {
+        if (monsterHpBar != null) {
             l_TotalWaitTime = 0;
             for (int i = p_Index; i < p_BattleInfos.Count; i++) {
                 l_TotalWaitTime += p_BattleInfos[i].waitTime;
@@ -270,7 +270,9 @@ public class DilaoAnimManager : MonoBehaviour {
 
         monsterHpBar.gameObject.SetActive(true);
         monsterHpBar.SetBot(monster);
-        executeMonster.hp = executeMonster.maxHp;
+        if (executeMonster != null) {
+            executeMonster.hp = executeMonster.maxHp;
+        }
         ResetMonsterHpBar(executeMonster);
         animState = "go";
         waitTime = Time.time + slimeGoWaitTime;
@@ -473,18 +475,18 @@ public class DilaoAnimManager : MonoBehaviour {
     private void IsDilaoAnimFailureUpdate() { }
 
     private void CheckHeroDeadAnim() {
-        if (hero1HpBar == null || hero2HpBar == null || hero3HpBar == null) {
+        if (hero1HpBar == null && hero2HpBar == null && hero3HpBar == null) {
             return;
         }
-        if(hero1HpBar.hpBarSprite.fillAmount < 0.1f && hero1Anim != null) {
+        if(hero1HpBar != null && hero1HpBar.hpBarSprite.fillAmount < 0.1f && hero1Anim != null) {
             hero1Anim.SetAnim(DefaultAnimType.Daodi);
             hero1Anim.SendSignalAnim(0, true);
         }
-        if(hero2HpBar.hpBarSprite.fillAmount < 0.1f && hero2Anim != null) {
+        if(hero2HpBar != null && hero2HpBar.hpBarSprite.fillAmount < 0.1f && hero2Anim != null) {
             hero2Anim.SetAnim(DefaultAnimType.Daodi);
             hero2Anim.SendSignalAnim(0, true);
         }
-        if (hero3HpBar.hpBarSprite.fillAmount < 0.1f && hero3Anim != null) {
+        if (hero3HpBar != null && hero3HpBar.hpBarSprite.fillAmount < 0.1f && hero3Anim != null) {
             hero3Anim.SetAnim(DefaultAnimType.Daodi);
             hero3Anim.SendSignalAnim(0, true);
         }
@@ -1684,7 +1686,7 @@ public class DilaoAnimManager : MonoBehaviour {
         if(p_Info.dilaoBattleStepList != null && p_Info.battleStepIndex < p_Info.dilaoBattleStepList.Count) {
             l_BattleInfo = p_Info.dilaoBattleStepList[p_Info.battleStepIndex];
         }else {
-            Debug.LogError("战斗步骤疑似出错:" + p_Info.battleStepIndex + " count:" + p_Info.dilaoBattleStepList.Count);
+            Debug.LogError("战斗步骤疑似出错:" + p_Info.battleStepIndex + " count:" + (p_Info.dilaoBattleStepList != null ? p_Info.dilaoBattleStepList.Count : 0));
             return ;
         }
         if (l_BattleInfo.battleType == DilaoAnimationState.Run || l_BattleInfo.battleType == DilaoAnimationState.MonsterCome) {
@@ -1710,21 +1712,23 @@ public class DilaoAnimManager : MonoBehaviour {
             else {
                 monster = CreateMonsterPrefab(l_BattleInfo.targetMonster.monsterDef);
             }
-            if (slimeTweenPosX != null && monster != null) {
+            if (monster != null) {
                 slimeTweenPosX = monster.GetComponent<TweenPositionX>();
                 slimeTweenPosY = monster.GetComponent<TweenPositionY>();
                 slimeTweenPosX.animationCurve = slimeMovePosXCurve;
             }
-            if (slimeTweenPosX != null) {
+            if (slimeTweenPosY != null) {
                 slimeTweenPosY.animationCurve = slimeMovePosXCurve;
             }
-            if (slimeTweenRotate != null) {
+            if (monster != null) {
                 slimeTweenRotate = monster.GetComponent<TweenRotation>();
                 slimeTweenRotate.animationCurve = slimeFlyRotateCurve;
             }
             if(!isAdd) {
                 EventDelegate l_EventDelegate = new EventDelegate(this, "SlimeGoComplete");
-                slimeTweenPosX.onFinished.Add(l_EventDelegate);
+                if (slimeTweenPosX != null) {
+                    slimeTweenPosX.onFinished.Add(l_EventDelegate);
+                }
                 isAdd = true;
             }
             if(slimeTweenPosX != null) {
@@ -1815,7 +1819,7 @@ public class DilaoAnimManager : MonoBehaviour {
                 return;
             }
             for (int i = 0; i < p_MaoxianInfo.dilaoBattleStepList.Count; i++) {
-                if (p_MaoxianInfo.battleStepIndex >= i) {
+                if (i >= p_MaoxianInfo.battleStepIndex) {
                     l_MonsterProfile.currentCoolDown -= p_MaoxianInfo.throughTime;
                     if (l_HeroMessageLogic != null) {
                         l_HeroMessageLogic.SetCDBar(l_MonsterProfile.currentCoolDown, l_MonsterProfile.attackCoolDown);
