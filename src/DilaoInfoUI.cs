@@ -478,6 +478,7 @@ public class DilaoInfoUI : MonoBehaviour
         }
         else
         {
+            dilaoMaoxianInfo = null;
             dilaoDef = p_DilaoDef;
             Debug.LogError("dilaoInfoUI Init error");
         }
@@ -586,7 +587,8 @@ public class DilaoInfoUI : MonoBehaviour
         if (dilaoTitle != null)
             dilaoTitle.text = dilaoDef.showName;
 
-        completeTime = dilaoMaoxianInfo.needWaitTime;
+        if (dilaoMaoxianInfo != null)
+            completeTime = dilaoMaoxianInfo.needWaitTime;
         CheckShowCloseAdMark();
     }
 
@@ -2196,7 +2198,7 @@ public class DilaoInfoUI : MonoBehaviour
         GameObject currentPrefab = null;
         Transform currentPos = null;
         GameObject nomalNpcPrefabRoot = null;
-        if (p_HeroProfile == null)
+        if (p_HeroProfile == null && !p_IsDebug)
         {
             return;
         }
@@ -2511,6 +2513,10 @@ public class DilaoInfoUI : MonoBehaviour
                             GameSetting.uiManager.TanChuTip(p.def.heroName + targeStr + SkillConfig.GetDefinition(p.tiggerLifeSkillID).name, "skill", false);
                             heroLoop++;
                         }
+                    }
+                    else
+                    {
+                        heroLoop++;
                     }
 
                 }
