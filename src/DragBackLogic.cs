@@ -116,7 +116,8 @@ public class DragBackLogic : MonoBehaviour
 		{
 			return this.originalTranPos;
 		}
-		Vector3 zero = Vector3.zero;
+		Vector3 zero = this.m_ReturnPointList[0];
+		zero.y = 0f;
 		Vector3 zero2 = Vector3.zero;
 		foreach (Vector3 vector in this.m_ReturnPointList)
 		{
