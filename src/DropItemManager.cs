@@ -34,9 +34,14 @@ public class DropItemManager : MonoBehaviour
 		}
 		foreach (DropItemPrefabLogic current3 in this.deleteMessageList)
 		{
+			if (!this.dropItemList.Contains(current3))
+			{
+				this.deleteMessageList.Remove(current3);
+				break;
+			}
 			foreach (DropItemPrefabLogic current4 in this.dropItemList)
 			{
-				if (!(current4 == null) && current4.m_DropItemDef != null && current4 == current3 && current4.m_DropItemState == "ClickEffectFinish" || current4.m_DropItemState == "TimeUpEffectFinish")
+				if (!(current4 == null) && current4.m_DropItemDef != null && current4 == current3 && (current4.m_DropItemState == "ClickEffectFinish" || current4.m_DropItemState == "TimeUpEffectFinish"))
 				{
 					NGUITools.Destroy(current4.gameObject);
 					this.dropItemList.Remove(current4);
@@ -60,7 +65,7 @@ public class DropItemManager : MonoBehaviour
 		{
 			foreach (DropItemPrefabLogic current6 in this.dropTextList)
 			{
-				if (!(current6 == null) && current6.m_DropText.text == current5 && current6.m_DropItemState == "ClickEffectFinish" || current6.m_DropItemState == "TimeUpEffectFinish")
+				if (!(current6 == null) && current6.m_DropText.text == current5 && (current6.m_DropItemState == "ClickEffectFinish" || current6.m_DropItemState == "TimeUpEffectFinish"))
 				{
 					NGUITools.Destroy(current6.gameObject);
 					this.dropTextList.Remove(current6);
@@ -125,7 +130,7 @@ public class DropItemManager : MonoBehaviour
 			gameObject = NGUITools.AddChild(base.gameObject, this.m_DropTextPrefab);
 		}
 		gameObject.GetComponent<DropItemPrefabLogic>().Init(p_Text, p_DropPosBoj, p_DropItemType, p_IsShopEffect);
-		this.dropItemList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
+		this.dropTextList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
 	}
 
 	public void DestroyItem(DropItemPrefabLogic p_DestroyLogic)
