@@ -268,7 +268,7 @@ public class DropListConfig  {
 
             }
 
-            AddDropList(def.m_DropKey, l_DropArray);
+            AddDropList(def.m_DropKey, l_DropArray, def);
         }
         else if (l_Debug) Debug.LogError("item [" + colum + "] is null");
         
