@@ -123,16 +123,19 @@ public class EffectController : MonoBehaviour
             star_2.from = 1f;
             star_2.to = 0f;
             star_2.duration = m_EffectTime;
+            star_2.Play();
 
             star_3.ResetToBeginning();
             star_3.from = 1f;
             star_3.to = 0f;
             star_3.duration = m_EffectTime;
+            star_3.Play();
 
             star_4.ResetToBeginning();
             star_4.from = 1f;
             star_4.to = 0f;
             star_4.duration = m_EffectTime;
+            star_4.Play();
 
         }
         else if (effectType == EffectControllerType.Wuyu)
