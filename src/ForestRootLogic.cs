@@ -64,19 +64,19 @@ public class ForestRootLogic : MonoBehaviour {
 	/// <param name="p_HeroID">英雄ID.</param>
 	public void CreateHero( Vector3 p_Pos , int p_HeroID ){
 
-		m_WaKuangHero = (GameObject)Resources.Load("Prefab/NpcRootPrefab");
+		GameObject t_Prefab = (GameObject)Resources.Load("Prefab/NpcRootPrefab");
 
-		if (m_WaKuangHero == null) {
+		if (t_Prefab == null) {
 
 			return;
 		}
 
-		m_WaKuangHero.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
-
-		GameObject temp = Instantiate (m_WaKuangHero) as GameObject;
+		GameObject temp = Instantiate (t_Prefab) as GameObject;
+		temp.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 		temp.transform.parent = transform;
 		temp.transform.position = p_Pos;
 		temp.transform.localRotation = Quaternion.Euler(new Vector3 (0,0,0));
+		m_WaKuangHero = temp;
 
 	}
 

@@ -60,18 +60,19 @@ public class KuangRootLogic : MonoBehaviour
     /// </summary>
     public void CreateHero(Vector3 p_Pos,int p_HeroID)
     {
-		m_WaKuangHero = (GameObject)Resources.Load("Prefab/NpcRootPrefab");
-		m_WaKuangHero.transform.localScale = new Vector3 (0.7f, 0.7f, 0.7f);
-        if (m_WaKuangHero == null)
+		GameObject t_Prefab = (GameObject)Resources.Load("Prefab/NpcRootPrefab");
+        if (t_Prefab == null)
         {
             return;
         }
 
 
-        GameObject obj = GameObject.Instantiate(m_WaKuangHero) as GameObject;
+        GameObject obj = GameObject.Instantiate(t_Prefab) as GameObject;
+		obj.transform.localScale = new Vector3 (0.7f, 0.7f, 0.7f);
         obj.transform.parent = transform;
         obj.transform.position = p_Pos;
         obj.transform.localRotation = Quaternion.Euler(Vector3.zero);
+		m_WaKuangHero = obj;
     }
 
     // 改变图片
