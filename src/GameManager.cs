@@ -816,7 +816,11 @@ public class GameManager : MonoBehaviour
 
         GameObject l_TempGameObject = null;
 
-        l_TempGameObject = Instantiate(Resources.Load("Prefab/" + l_HeroProfile.def.prefabName + "world")) as GameObject;
+        UnityEngine.Object l_WorldPrefab = Resources.Load("Prefab/" + l_HeroProfile.def.prefabName + "world");
+        if (l_WorldPrefab != null)
+        {
+            l_TempGameObject = Instantiate(l_WorldPrefab) as GameObject;
+        }
         GameObject l_HeroParent = null;
         if (l_TempGameObject == null)
         {
@@ -983,7 +987,7 @@ public class GameManager : MonoBehaviour
             long l_SleepTime = GetHeroSleepTime(l_TargetBot.heroProfile) - (GameSetting.GetSystemTime() - long.Parse(PlayerPrefs.GetString("heroDataSleepTime" + p_TargetHeroID)));
             if (l_SleepTime > 0)
             {
-                l_TargetBot.transform.position = transform.position = GameSetting.gameManager.GetSencePos("yewaiVillagePoint", l_TargetBot.heroRoot);
+                l_TargetBot.transform.position = GameSetting.gameManager.GetSencePos("yewaiVillagePoint", l_TargetBot.heroRoot);
 
                 if (GameSetting.uiManager.hotelManager.AddNewHeroUI(l_TargetBot, (int)l_SleepTime))
                 {
@@ -1381,7 +1385,7 @@ public class GameManager : MonoBehaviour
                 if (l_HaveInfo.objectID == info.objectID)
                 {
                     isHaveItem = true;
-                    l_HaveInfo.num += 1;
+                    l_HaveInfo.num += info.num;
                 }
             }
 
