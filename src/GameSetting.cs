@@ -223,7 +223,7 @@ public class GameSetting {
     //空でなければ数値として読み込む
     private static void ReadFloat(Row row, int index, ref float target) {
         if (!string.IsNullOrEmpty(row[index])) {
-            target = float.Parse(row[index]);
+            target = float.Parse(row[index], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -325,27 +325,28 @@ public class GameSetting {
 
     public static string GetSystemTimeStr() {
         string timeStr = string.Empty;
-        timeStr += System.DateTime.Now.Year;
-        if (System.DateTime.Now.Month < 10) {
+        System.DateTime now = System.DateTime.Now;
+        timeStr += now.Year;
+        if (now.Month < 10) {
             timeStr += "0";
         }
-        timeStr += System.DateTime.Now.Month;
-        if (System.DateTime.Now.Day < 10) {
+        timeStr += now.Month;
+        if (now.Day < 10) {
             timeStr += "0";
         }
-        timeStr += System.DateTime.Now.Day;
-        if (System.DateTime.Now.Hour < 10) {
+        timeStr += now.Day;
+        if (now.Hour < 10) {
             timeStr += "0";
         }
-        timeStr += System.DateTime.Now.Hour;
-        if (System.DateTime.Now.Minute < 10) {
+        timeStr += now.Hour;
+        if (now.Minute < 10) {
             timeStr += "0";
         }
-        timeStr += System.DateTime.Now.Minute;
-        if (System.DateTime.Now.Second < 10) {
+        timeStr += now.Minute;
+        if (now.Second < 10) {
             timeStr += "0";
         }
-        timeStr += System.DateTime.Now.Second;
+        timeStr += now.Second;
         return timeStr;
     }
 
@@ -462,7 +463,7 @@ public class GameSetting {
         }
         float levelBonus = 1f;
         if (p_HeroLevel > 10) {
-            levelBonus = p_HeroLevel * 0.05f;
+            levelBonus = Mathf.Max(1f, p_HeroLevel * 0.05f);
         }
         exp *= 1.5f * levelBonus;
         return (int)exp;
@@ -679,7 +680,7 @@ public class GameSetting {
         }
         float rate = 1f;
         if (!string.IsNullOrEmpty(savedRate)) {
-            rate = float.Parse(savedRate);
+            rate = float.Parse(savedRate, System.Globalization.CultureInfo.InvariantCulture);
         }
         int intervalTime = (int)(INTERVAL_BASETIME * rate);
         if (intervalTime < INTERVAL_MINTIME) {
@@ -733,7 +734,7 @@ public class GameSetting {
         float rate = 1f;
         string savedRate = PlayerPrefs.GetString(saveKey);
         if (!string.IsNullOrEmpty(savedRate)) {
-            rate = float.Parse(savedRate);
+            rate = float.Parse(savedRate, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (p_NeedShuoming) {
             return ((int)Mathf.Round((1f - rate) * 10f) + 1).ToString();

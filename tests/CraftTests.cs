@@ -182,5 +182,6 @@ public class CraftTests
         Assert.Equal(54, exp[0]);
         Assert.True(exp[0] < exp[1] && exp[1] < exp[2] && exp[2] < exp[3]);
         Assert.True(GameSetting.GetHeroWorkExp(5, WorkInfoConfig.GetDefinition(1)) > exp[0]);
+        Assert.True(GameSetting.GetHeroWorkExp(11, WorkInfoConfig.GetDefinition(1)) > GameSetting.GetHeroWorkExp(10, WorkInfoConfig.GetDefinition(1)));
     }
 }
