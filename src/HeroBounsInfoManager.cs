@@ -250,7 +250,7 @@ public class HeroBounsInfoManager : MonoBehaviour {
 		if(bousTypeIsDilao == false){
 			//查找对应的机器人 调用BackStateLogic方法，让机器人离开冒险状态
 			foreach(MineBotAI m_HeroLogic in GameSetting.gameManager.m_HeroBotList){
-				if(m_HeroLogic.heroProfile.heroID == m_HeroDef.id){
+				if(m_HeroDef != null && m_HeroLogic.heroProfile.heroID == m_HeroDef.id){
 					m_HeroLogic.BackStateLogic();
 					break;
 				}
@@ -276,7 +276,7 @@ public class HeroBounsInfoManager : MonoBehaviour {
 		if(bousTypeIsDilao == false){
 			//查找对应的机器人 调用BackStateLogic方法，让机器人离开冒险状态
 			foreach(MineBotAI m_HeroLogic in GameSetting.gameManager.m_HeroBotList){
-				if(m_HeroLogic.heroProfile.heroID == m_HeroDef.id){
+				if(m_HeroDef != null && m_HeroLogic.heroProfile.heroID == m_HeroDef.id){
 					m_HeroLogic.BackStateLogic();
 					break;
 				}
