@@ -52,6 +52,9 @@ public class HeroBounsPrefabLogic : UIPrefabBaseLogic {
 
 		//添加数量
 		m_Number += p_Number;
+		if(ClickState == true){
+			parentLogic.AddTotalCost(bounsItemDef._itemCost * p_Number);
+		}
 		//刷新
 		SetNumberText(m_Number);
 		//设置花费
