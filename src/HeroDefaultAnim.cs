@@ -203,6 +203,7 @@ public class HeroDefaultAnim : MonoBehaviour
             else if (this.transform.Find("bodyup/righthand1/righthand3/sword1") != null)
             { sword = this.transform.Find("bodyup/righthand1/righthand3/sword1").gameObject; }
         }
+        if (sword == null) { return; }
         sword.transform.localScale = swordScale;
         if (p_HeroProfile.wuqi == null)
         {
@@ -297,6 +298,7 @@ public class HeroDefaultAnim : MonoBehaviour
             else if (this.transform.Find("bodyup/righthand1/righthand3/sword1") != null)
             { sword = this.transform.Find("bodyup/righthand1/righthand3/sword1").gameObject; }
         }
+        if (sword == null) { return; }
         sword.transform.localScale = swordScale;
         Texture2D texture = (Texture2D)Resources.Load("NewItem/" + p_WuqiName);
         if (texture == null) { return; }
