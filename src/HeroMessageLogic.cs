@@ -91,7 +91,7 @@ public class HeroMessageLogic : MonoBehaviour
             messagePos.y += (GameSetting.HeroMessagePlusY * 1.2f) + upEffectY;
             this.transform.position = messagePos;
         }
-        else if (m_ParentIsUI == "3d" && m_LogicState == "skill")
+        else if (m_MessageHeroBot != null && m_ParentIsUI == "3d" && m_LogicState == "skill")
         {
             messagePos = GameSetting.uiManager.WorldToNgui(m_MessageHeroBot);
             messagePos.y += upEffectY;
@@ -465,7 +465,7 @@ public class HeroMessageLogic : MonoBehaviour
         else
         {
             upEffectSwtich = true;
-            if (originalY > 0 && targetY > 0)
+            if (targetY > 0)
             {
                 originalY += UpEffectValue;
                 targetY = originalY + UpEffectValue;
