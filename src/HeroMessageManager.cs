@@ -92,16 +92,16 @@ public class HeroMessageManager : MonoBehaviour {
                 {
                     foreach (HeroMessageLogic messageItem in value)
                     {
-                        if (messageItem.gameObject != null)
+                        if (item.gameObject != null)
                         {
-                            NGUITools.Destroy(messageItem.gameObject);
+                            NGUITools.Destroy(item.gameObject);
                         }
                         else
                         {
-                            Debug.LogError("2:" + messageItem.tempName);
+                            Debug.LogError("2:" + item.tempName);
                         }
-                        value.Remove(messageItem);
-                        deleteMessageList.Remove(messageItem);
+                        value.Remove(item);
+                        deleteMessageList.Remove(item);
                         return;
                     }
                     
@@ -154,7 +154,7 @@ public class HeroMessageManager : MonoBehaviour {
             tempTalKeobj = NGUITools.AddChild(gameObject, m_HeroMessagePrefab);
         }
 
-        tempTalKeobj.transform.parent = transform;
+        tempTalKeobj.transform.parent = isHighDepth ? m_HighDepthMessagePanel.transform : transform;
         tempTalKeobj.transform.localScale = Vector3.one;
 
         tempTalKeobj.GetComponent<HeroMessageLogic>().Init(p_HeroBot.gameObject, p_MessageText, p_TransformType);
@@ -348,7 +348,7 @@ public class HeroMessageManager : MonoBehaviour {
                 else if (tempMessageCount - tempCount == 3)
                 {
                     //上一个挑战条UI是否要向上浮动消失 并且等待时间大于0   或者上个挑战条UI的特效是否播放完毕
-                    if (tempCount - 1 > 0 && value[tempCount - 1].destroyWaitTime > 0 && !value[tempCount - 1].textEffectSwitch)
+                    if (tempCount - 1 > 0 && value[tempCount - 2].destroyWaitTime > 0 && !value[tempCount - 2].textEffectSwitch)
                     {
                         //上一个挑战条还在播放特效  让当前挑战条不向上浮动并且消失
                         item.StartUpEffect();
