@@ -35,6 +35,7 @@ public class HeroPartsLayerLogic {
 
 	SpriteRenderer cloak1;
 	SpriteRenderer cloak2;
+	SpriteRenderer glasses;
 	SpriteRenderer mask;
 
 	SpriteRenderer shadow;
@@ -151,7 +152,7 @@ public class HeroPartsLayerLogic {
 			cloak2 = heroBody.transform.Find("bodyup/cloak2").GetComponent<SpriteRenderer>();
 		}
 		if(heroBody.transform.Find("bodyup/face/glasses") != null){
-			cloak2 = heroBody.transform.Find("bodyup/face/glasses").GetComponent<SpriteRenderer>();
+			glasses = heroBody.transform.Find("bodyup/face/glasses").GetComponent<SpriteRenderer>();
 		}
 		if(heroBody.transform.Find("bodyup/face/mask") != null){
 			mask = heroBody.transform.Find("bodyup/face/mask").GetComponent<SpriteRenderer>();
@@ -196,6 +197,9 @@ public class HeroPartsLayerLogic {
 		}
 		if(cloak2 != null){
 			partsDict.Add(cloak2.transform.name,cloak2);
+		}
+		if(glasses != null){
+			partsDict.Add(glasses.transform.name,glasses);
 		}
 		if(mask != null){
 			partsDict.Add(mask.transform.name,mask);
@@ -576,7 +580,7 @@ public class HeroPartsLayerLogic {
 		tempV3.x = itemPlusx;
 		tempV3.y = itemPlusy;
 		addAccessorySprite.transform.localPosition = tempV3;
-		if(addAccessorySprite.parentObjectName == "eye1"){
+		if(parentBodyName == "eye1"){
 			addAccessorySprite.transform.parent = addAccessorySprite.transform.parent.parent;
 		}
 		addAccessorySprite.gameObject.layer = parentBody.layer;
