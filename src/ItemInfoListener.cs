@@ -77,6 +77,7 @@ public class ItemInfoListener : MonoBehaviour
                         if (buildingDef == null)
                         {
                             Debug.LogError("建筑信息初始化出错");
+                            m_PressTime = 0f;
                             return;
                         }
 
@@ -99,6 +100,7 @@ public class ItemInfoListener : MonoBehaviour
                             if (dilaodef == null)
                             {
                                 Debug.LogError("建筑说明出错:" + profile.def.needCompleteDilaoCountInfo.objectID);
+                                m_PressTime = 0f;
                                 return;
                             }
                             binfo = LanguageConfig.GetLanguageDefText("CreateSystemPrefabNeedCompleteDilaoLabel1");
