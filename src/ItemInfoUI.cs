@@ -94,7 +94,7 @@ public class ItemInfoUI : MonoBehaviour
 		bool flag = false;
 		foreach (char c in p_ItemInfo)
 		{
-			if (c == '-')
+			if (c == '-' && !flag)
 			{
 				flag = true;
 			}
@@ -116,7 +116,7 @@ public class ItemInfoUI : MonoBehaviour
 		}
 		else
 		{
-			this.letterText.text = text2;
+			this.letterText.text = text2.Replace("@", PlayerData.playerName).Replace("$", PlayerData.cunName);
 			this.letterTitle.text = string.Empty;
 		}
 		this.letterIsShow = true;
