@@ -478,7 +478,7 @@ public class LibraryUIManager : MonoBehaviour {
             ResetSkillUI(currentSelectLogic.heroProfile);
             // For this id the accessory slot is neither shown nor refreshed after the skills are
             // drawn.
-            if (currentSelectLogic.heroProfile.def.id == "hero_0051x") {
+            if (currentSelectLogic.heroProfile.def.id == "hero_0051") {
                 return;
             }
 
