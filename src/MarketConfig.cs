@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class MarketConfig
 {
@@ -763,7 +764,7 @@ public class MarketConfig
                     tempString += item[Index][i];
                 }
 
-                if (i == (item[Index].Length - 1))
+                if (i == (item[Index].Length - 1) && !string.IsNullOrEmpty(tempString))
                 {
                     if (isDebug)
                     {
@@ -886,7 +887,7 @@ public class MarketConfig
                 Debug.LogError(Index + ":" + item[Index] + "    Length:" + item[Index].Length);
             }
 
-            p_MarketDef.fixX = float.Parse(item[Index]);
+            p_MarketDef.fixX = float.Parse(item[Index], CultureInfo.InvariantCulture);
         }
         else
         {
@@ -904,7 +905,7 @@ public class MarketConfig
                 Debug.LogError(Index + ":" + item[Index] + "    Length:" + item[Index].Length);
             }
 
-            p_MarketDef.fixY = float.Parse(item[Index]);
+            p_MarketDef.fixY = float.Parse(item[Index], CultureInfo.InvariantCulture);
         }
         else
         {
@@ -1050,7 +1051,7 @@ public class MarketConfig
             LoadCsv(PlayerPrefs.GetString("languageState"));
         }
 
-        if (!defs.ContainsKey(id))
+        if (defs == null || !defs.ContainsKey(id))
         {
             Debug.LogError("can not find id :" + id);
             return null;
