@@ -298,9 +298,10 @@ public class MonsterConfig
             if (needErrorLog)
                 Debug.LogError(index + ":" + item[index] + "    Length:" + item[index].Length);
             item[index] = item[index].Replace("\n", string.Empty);
-            // This column goes straight from stripping to int.Parse, with no check for an empty
-            // result in between.
-            temp.fuzhuID = int.Parse(item[index]);
+            // A cell that is empty after stripping leaves the field at its default, as in columns
+            // 8 and 9.
+            if (!string.IsNullOrEmpty(item[index]))
+                temp.fuzhuID = int.Parse(item[index]);
         }
         else
         {
