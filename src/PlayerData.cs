@@ -369,6 +369,7 @@ public class PlayerData
                     {
                         return x.itemKeyID;
                     }
+                    curV++;
                 }
                 //找不到随机物品并且材料充足
                 return string.Empty;
