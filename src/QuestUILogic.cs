@@ -261,7 +261,7 @@ public class QuestUILogic : MonoBehaviour
             GameSetting.uiManager.ClickSenceObject(GameSetting.SENCE_SHOP);
             return;
         }
-        if (filterType == QuestFilterType.Close && evetProfle == null) {
+        if (evetProfle == null) {
             return;
         }
 
