@@ -37,7 +37,7 @@ public class QuestUIPanel : MonoBehaviour
             {
                 AddQuestUI(item.gameObject);
             }
-            else
+            else if (q != null)
             {
                 AddOtherUI(item.gameObject);
             }
