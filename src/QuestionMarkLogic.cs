@@ -129,7 +129,7 @@ public class QuestionMarkLogic : MonoBehaviour
 	{	
 		// Same hide rule as the skill setup in Update; otherwise the badge comes back at full
 		// alpha.
-		if (targetSprite!=null&&PlayerPrefs.GetInt(targetSprite.spriteName+transform.name) > 0||string.IsNullOrEmpty(targetSprite.spriteName))
+		if (targetSprite!=null&&(PlayerPrefs.GetInt(targetSprite.spriteName+transform.name) > 0||string.IsNullOrEmpty(targetSprite.spriteName)))
 		{
 			this.gameObject.SetActive(false);
 		}
