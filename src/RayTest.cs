@@ -116,7 +116,7 @@ public class RayTest : MonoBehaviour
 			RaycastHit touchHit;
 
 			// Touches send every hit name straight away, with no delay, miner check or layer mask.
-			if (Physics.Raycast(touchRay, out touchHit, 1000))
+			if (touch.phase==TouchPhase.Began&&Physics.Raycast(touchRay, out touchHit, 1000))
 			{
 				GameObject tmpObj=touchHit.collider.gameObject;
 				GameSetting.uiManager.ClickSenceObject(tmpObj.name);				

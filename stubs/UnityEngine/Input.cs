@@ -25,7 +25,8 @@ namespace UnityEngine
         Menu = 319,
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
-    public struct Touch { public Vector2 position; }
+    public enum TouchPhase { Began }
+    public struct Touch { public Vector2 position; public TouchPhase phase; }
 
     public static class Input
     {
