@@ -14,7 +14,7 @@ public class Rotat : MonoBehaviour {
 	}
 	
 	void Update () {
-        Q.z += Time;//z轴
+        Q *= Quaternion.Euler(0f, 0f, Time * UnityEngine.Time.deltaTime);//z轴
 
         transform.rotation = Q;//赋值属性
     }
