@@ -310,6 +310,7 @@ public class SavePanelManager : MonoBehaviour
                 ResetLoadDataPhoneIDList();
                 if (!CheckSaveSystemCoolDown())
                 {
+                        GameSetting.uiManager.commonUIManager.FinishCommon3(true);
                         return;
                 }
                 Debug.LogError("登录密码验证通过");
