@@ -39,8 +39,9 @@ public class ScaleParticles : MonoBehaviour
 		{
 			if(!lockScaleStartSize)
 			{
-				system.startSize = initialSizes[index++] * gameObject.transform.localScale.magnitude;
+				system.startSize = initialSizes[index] * gameObject.transform.localScale.magnitude;
 			}
+			index++;
 			ParticleSystemRenderer renderer = system.GetComponent<ParticleSystemRenderer>();
 			if(renderer)
 			{
