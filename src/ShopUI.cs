@@ -479,17 +479,18 @@ public class ShopUI : MonoBehaviour
             {
                 if (hero.m_wuqiDef != null && hero.m_wuqiDef.id == p_ItemInfo.objectID)
                 {
-                    p_ItemInfo.num--;
+                    p_itemNum--;
                 }
                 if (hero.m_fangjuDef != null && hero.m_fangjuDef.id == p_ItemInfo.objectID)
                 {
-                    p_ItemInfo.num--;
+                    p_itemNum--;
                 }
                 if (hero.m_fuzhuDef != null && hero.m_fuzhuDef.id == p_ItemInfo.objectID)
                 {
-                    p_ItemInfo.num--;
+                    p_itemNum--;
                 }
             }
+            p_ItemInfo.num = p_itemNum;
         }
     }
 
@@ -825,6 +826,7 @@ public class ShopUI : MonoBehaviour
         {
             if (putongYingxioInfoDict.ContainsKey( heroProfile.heroID))
             {
+                NGUITools.Destroy(yingxio);
                 return null;
             }
             putongYingxioInfoDict.Add(yingxioLogic.heroProfile.heroID, yingxioLogic);
