@@ -58,10 +58,10 @@ public class SkillEffectManager
         m_HitFireA_Green_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Fire_A_Air (Green)");
         m_HitFireA_Yellow_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Fire_A_Air (Yellow)");
         m_HitIceA_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Ice_A_Air");
-        m_HitLightA_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Misc_A");
-        m_HitLightB_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Misc_C");
-        m_HitMiscA_3d = (GameObject)Resources.Load("Prefab/effect/CFXM3_Hit_Light_A_Air");
-        m_HitMiscC_3d = (GameObject)Resources.Load("Prefab/effect/CFXM3_Hit_Light_B_Air");
+        m_HitLightA_3d = (GameObject)Resources.Load("Prefab/effect/CFXM3_Hit_Light_A_Air");
+        m_HitLightB_3d = (GameObject)Resources.Load("Prefab/effect/CFXM3_Hit_Light_B_Air");
+        m_HitMiscA_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Misc_A");
+        m_HitMiscC_3d = (GameObject)Resources.Load("Prefab/effect/CFX3_Hit_Misc_C");
         m_HitSmoke_3d = (GameObject)Resources.Load("Prefab/effect/CFXM3_Hit_SmokePuff");
 
         CheckEffectIsEmpty(m_StarPrefab);
