@@ -35,6 +35,10 @@ public class TestMBP : MonoBehaviour
 
 	void onIosClickAd()
 	{
+		if(this == null)
+		{
+			return;
+		}
 		Init2();
 		AllTest(transform);
 	}
