@@ -4,7 +4,8 @@
  * coroutine waits waitTime seconds, fires whichever callback was set, then destroys the timer
  * object. The scale variant also copies the prefab's TweenScale range onto a new TweenScale added
  * to the target. timerPrefab is one static cache shared by all factories, so whichever prefab
- * loads first is the one every later call instantiates, whatever path that method names.
+ * loads first is the one every later call instantiates, whatever path that method names, except
+ * that the scale variant loads its own prefab when the cached one has no TweenScale.
  */
 using UnityEngine;
 using System.Collections;
@@ -146,11 +147,18 @@ public class TimerEventManager : MonoBehaviour
 			timerPrefab = (GameObject)Resources.Load("Prefab/TimerPrefab_Scale");	
 		}
 		
-		GameObject go = NGUITools.AddChild(GameSetting.gameManager.gameObject, timerPrefab);
+		GameObject scalePrefab = timerPrefab;
+		if (scalePrefab.GetComponent<TweenScale>() == null)
+		{
+			scalePrefab = (GameObject)Resources.Load("Prefab/TimerPrefab_Scale");
+		}
+		
+		GameObject go = NGUITools.AddChild(GameSetting.gameManager.gameObject, scalePrefab);
 		TimerEventManager timerLogic = go.GetComponent<TimerEventManager>();
 		TweenScale selfTs = timerLogic.transform.GetComponent<TweenScale>();
 		if(selfTs == null)
 		{
+			Destroy(go);
 			return;
 		}
 		
