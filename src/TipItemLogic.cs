@@ -3,8 +3,8 @@
  * plays the TweenPosition and TweenAlpha on the same object. When the position tween finishes,
  * Finished reports tipId to the parent TipsManager, which destroys the tip. TipsManager calls
  * SetTipLabel and SetDepth right after Init, and later StartUpEffect or StartDestroyEffect to push
- * the tip up or fade it out as newer tips arrive. UpEffectValue is static, so each Init overwrites
- * it for all tips, and the last type initialised decides the rise step.
+ * the tip up or fade it out as newer tips arrive. Each Init sets UpEffectValue for this tip alone,
+ * so its own type decides its rise step.
  */
 using UnityEngine;
 
@@ -28,7 +28,7 @@ public class TipItemLogic : MonoBehaviour
 	/// Rise per step for StartUpEffect and StartDestroyEffect: 120 after a normal Init, 40 after a
 	/// skill Init.
 	/// </summary>
-	[HideInInspector] private static float UpEffectValue = 120f;
+	[HideInInspector] private float UpEffectValue = 120f;
 	/// <summary>
 	/// Fixed duration in seconds of both fade-out tweens.
 	/// </summary>
@@ -48,19 +48,19 @@ public class TipItemLogic : MonoBehaviour
 		Vector3 tempToPos = Vector3.zero;
 		m_TipType = p_TipType;
 
-		// Offsets are taken from this.transform.position: normal tips go from 100 below to 100
+		// Offsets are taken from this.transform.localPosition: normal tips go from 100 below to 100
 		// above it, skill tips sit 100 to the right and go from 350 below to 150 below.
 		if(m_TipType == "normal")
 		{
 			UpEffectValue = 120f;
-			tempFromPos = new Vector3(this.transform.position.x,this.transform.position.y - 100f,this.transform.position.z);
-			tempToPos = new Vector3(this.transform.position.x,this.transform.position.y + 100f,this.transform.position.z);
+			tempFromPos = new Vector3(this.transform.localPosition.x,this.transform.localPosition.y - 100f,this.transform.localPosition.z);
+			tempToPos = new Vector3(this.transform.localPosition.x,this.transform.localPosition.y + 100f,this.transform.localPosition.z);
 		}
 		else if(m_TipType == "skill")
 		{
 			UpEffectValue = 40f;
-			tempFromPos = new Vector3(this.transform.position.x + 100f,this.transform.position.y - 350f,this.transform.position.z);
-			tempToPos = new Vector3(this.transform.position.x + 100f,this.transform.position.y - 150f,this.transform.position.z);
+			tempFromPos = new Vector3(this.transform.localPosition.x + 100f,this.transform.localPosition.y - 350f,this.transform.localPosition.z);
+			tempToPos = new Vector3(this.transform.localPosition.x + 100f,this.transform.localPosition.y - 150f,this.transform.localPosition.z);
 		}
 		else
 		{
