@@ -496,7 +496,7 @@ public partial class UIManager : MonoBehaviour
         //显示提示
         if (onGUIDict != null)
         {
-            GUI.skin.label.normal.textColor = new Color(102, 217, 239);
+            GUI.skin.label.normal.textColor = new Color(102 / 255f, 217 / 255f, 239 / 255f);
             foreach (string p_Key in onGUIDict.Keys)
             {
                 GUILayout.Label("key:" + p_Key + ": " + onGUIDict[p_Key]);
@@ -2128,7 +2128,7 @@ public partial class UIManager : MonoBehaviour
                 sec += remainSec.ToString();
             }
 
-            if (remainMin > 60)
+            if (remainMin >= 60)
             {
                 remainHour = (int)(remainMin / 60);
                 remainMin = remainMin - remainHour * 60;
