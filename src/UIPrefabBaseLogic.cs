@@ -84,6 +84,8 @@ public class UIPrefabBaseLogic : MonoBehaviour
 	
 	public void ClearAll()
 	{
+		m_Number = 0;
+		m_Cost = 0;
 		if(m_Icon != null)
 		{
 			m_Icon.GetComponent<UISprite>().spriteName = string.Empty;
