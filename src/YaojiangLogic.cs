@@ -317,7 +317,7 @@ public class YaojiangLogic : MonoBehaviour {
 			MaxYaojiangItemNumber = l_PlayerItemNum - l_PlayerItemNum%5 + 5;
 		}
 		
-		for(int i = 0; i < MaxYaojiangItemNumber; ++i)
+		for(int i = m_YaojiangItemList.Count; i < MaxYaojiangItemNumber; ++i)
 		{
 			AddYaojiangItemSpacePrefab();
 		}
@@ -532,9 +532,10 @@ public class YaojiangLogic : MonoBehaviour {
 			ItemDef l_ItemDef = ItemConfig.GetDefinition(ItemID);
 			l_AddItemLogic.Init(l_ItemDef, 0, IsTieJiang);
 		}
-		
-		
-		l_AddItemLogic.Init(null, 0, IsTieJiang);
+		else
+		{
+			l_AddItemLogic.Init(null, 0, IsTieJiang);
+		}
 		
 		m_YaojiangItemList.Add(l_AddItemLogic);
 	}
