@@ -110,9 +110,15 @@ public class YewaiSceneManager : MonoBehaviour {
 				{
 					Debug.LogWarning(t.name + "没有地牢定义");
 				}
-				tempLogic.Init();
-				m_VillageLogic = tempLogic;
-				m_DilaoClickLogicList.Add(tempLogic);
+				if(tempLogic != null)
+				{
+					tempLogic.Init();
+					m_VillageLogic = tempLogic;
+					if(!m_DilaoClickLogicList.Contains(tempLogic))
+					{
+						m_DilaoClickLogicList.Add(tempLogic);
+					}
+				}
 				
 			}
 			else
@@ -183,7 +189,7 @@ public class YewaiSceneManager : MonoBehaviour {
 		p_DilaoDef.isUnlock = true;
 		foreach(Transform t in m_YewaiBack)
 		{
-			if(p_DilaoDef.name == t.name)
+			if(p_DilaoDef.name.Replace(" ",string.Empty) == t.name)
 			{
 				t.GetComponent<DilaoClickLogic>().Init(p_DilaoDef);
 			}
@@ -194,7 +200,11 @@ public class YewaiSceneManager : MonoBehaviour {
 	{
 		if(m_YewaiCloudCamera == null)
 		{
-			m_YewaiCloudCamera = GameObject.Find("CloudCamera").transform.GetComponent<Camera>();
+			GameObject tempCloudObj = GameObject.Find("CloudCamera");
+			if(tempCloudObj != null)
+			{
+				m_YewaiCloudCamera = tempCloudObj.transform.GetComponent<Camera>();
+			}
 			if(m_YewaiCloudCamera == null)
 			{
 				m_YewaiCloudCamera = m_YewaiCamera.transform.Find("CloudCamera").GetComponent<Camera>();
