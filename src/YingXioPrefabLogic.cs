@@ -29,6 +29,7 @@ public class YingXioPrefabLogic : MonoBehaviour {
 
 	private GameObject heroPosPoint;
 	private HeroDefaultAnim heroAnim;
+	private GameObject heroModel;
 
 	private Transform heroLevel;
 	private Transform heroIcon;
@@ -182,7 +183,13 @@ public class YingXioPrefabLogic : MonoBehaviour {
 			heroLevel.GetComponent<UILabel>().text = LanguageConfig.GetLanguageDefText("libraryLevel")+"\n"+hp.level.ToString();
 
 		GameObject heroObj_=(GameObject)Resources.Load("Prefab/" + HeroConfig.GetDefinition(_heroProfile.def.id).prefabName);
+		if(heroModel != null)
+		{
+			Destroy(heroModel);
+			l_HeroPartsLogic = null;
+		}
 		GameObject tempObj=NGUITools.AddChild(heroPosPoint.gameObject,heroObj_);
+		heroModel = tempObj;
 		if(l_HeroPartsLogic == null)
 		{
 			l_HeroPartsLogic = new HeroPartsLayerLogic();
