@@ -1390,6 +1390,7 @@ public class ZhizaoUI : MonoBehaviour
 		tempTran.localScale = new Vector3(120,120,120);
 		tempTran.rotation = Quaternion.Euler(new Vector3(0,180,0));
 		tempTran.name = p_HeroProfile.heroID;
+		if(p_PosName == "pos1") m_StandHero1 = tempTran; else m_StandHero2 = tempTran;
 		
 		HeroPartsLayerLogic heroPartsLogic = null;
 		heroPartsLogic = new HeroPartsLayerLogic();
