@@ -99,13 +99,13 @@ public class BossConfig
             {
                 // A "jichu" row in this table overwrites the static nYanzhi that MonsterConfig may
                 // already have set, and the change affects monsters as well as bosses.
-                MonsterDef.nYanzhi = float.Parse(item[index]);
+                MonsterDef.nYanzhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
                 // Any other row stores its own kYanzhi, which MonsterProfile adds to the shared
                 // base.
-                temp.kYanzhi = float.Parse(item[index]);
+                temp.kYanzhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -126,11 +126,11 @@ public class BossConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nHaoyun; other rows set kHaoyun.
-                MonsterDef.nHaoyun = float.Parse(item[index]);
+                MonsterDef.nHaoyun = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kHaoyun = float.Parse(item[index]);
+                temp.kHaoyun = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -151,11 +151,11 @@ public class BossConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nBili; other rows set kBili.
-                MonsterDef.nBili = float.Parse(item[index]);
+                MonsterDef.nBili = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kBili = float.Parse(item[index]);
+                temp.kBili = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -176,11 +176,11 @@ public class BossConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nJizhi; other rows set kJizhi.
-                MonsterDef.nJizhi = float.Parse(item[index]);
+                MonsterDef.nJizhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kJizhi = float.Parse(item[index]);
+                temp.kJizhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -201,11 +201,11 @@ public class BossConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nZouwei; other rows set kZouwei.
-                MonsterDef.nZouwei = float.Parse(item[index]);
+                MonsterDef.nZouwei = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kZouwei = float.Parse(item[index]);
+                temp.kZouwei = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -226,11 +226,11 @@ public class BossConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nPiqi; other rows set kPiqi.
-                MonsterDef.nPiqi = float.Parse(item[index]);
+                MonsterDef.nPiqi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kPiqi = float.Parse(item[index]);
+                temp.kPiqi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else

@@ -128,7 +128,7 @@ public static class HeroConfig
 
     static float GetFloat(string p_Cell)
     {
-        return string.IsNullOrEmpty(p_Cell) ? 0f : float.Parse(p_Cell);
+        return string.IsNullOrEmpty(p_Cell) ? 0f : float.Parse(p_Cell, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static HeroDef GetDefinition(string id)

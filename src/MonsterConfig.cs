@@ -108,13 +108,13 @@ public class MonsterConfig
                 // On the "jichu" row the value goes into the static nYanzhi shared by all
                 // definitions. For example, a cell "5" sets nYanzhi to 5, and MonsterProfile later
                 // adds that 5 to every monster's own kYanzhi.
-                MonsterDef.nYanzhi = float.Parse(item[index]);
+                MonsterDef.nYanzhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
                 // On any other row the value is this monster's own offset, kYanzhi, which is added
                 // to the shared base.
-                temp.kYanzhi = float.Parse(item[index]);
+                temp.kYanzhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -136,11 +136,11 @@ public class MonsterConfig
             {
                 // Same split as column 2: the "jichu" row sets the shared nHaoyun, and other rows
                 // set their own kHaoyun.
-                MonsterDef.nHaoyun = float.Parse(item[index]);
+                MonsterDef.nHaoyun = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kHaoyun = float.Parse(item[index]);
+                temp.kHaoyun = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -162,11 +162,11 @@ public class MonsterConfig
             {
                 // The "jichu" row sets the shared nBili; MonsterProfile scales it by level
                 // together with kBili.
-                MonsterDef.nBili = float.Parse(item[index]);
+                MonsterDef.nBili = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kBili = float.Parse(item[index]);
+                temp.kBili = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -187,11 +187,11 @@ public class MonsterConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nJizhi; other rows set kJizhi.
-                MonsterDef.nJizhi = float.Parse(item[index]);
+                MonsterDef.nJizhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kJizhi = float.Parse(item[index]);
+                temp.kJizhi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -212,11 +212,11 @@ public class MonsterConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nZouwei; other rows set kZouwei.
-                MonsterDef.nZouwei = float.Parse(item[index]);
+                MonsterDef.nZouwei = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kZouwei = float.Parse(item[index]);
+                temp.kZouwei = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else
@@ -237,11 +237,11 @@ public class MonsterConfig
             else if (temp.id == "jichu")
             {
                 // The "jichu" row sets the shared nPiqi; other rows set kPiqi.
-                MonsterDef.nPiqi = float.Parse(item[index]);
+                MonsterDef.nPiqi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                temp.kPiqi = float.Parse(item[index]);
+                temp.kPiqi = float.Parse(item[index], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else

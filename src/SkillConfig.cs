@@ -270,7 +270,7 @@ public class SkillConfig
         if (!string.IsNullOrEmpty(item[_Index]))
         {
             if (isDebug) Debug.LogWarning(_Index + ":" + item[_Index] + "    Length:" + item[_Index].Length);
-            p_SkillDef.skillChangeValue = float.Parse(item[_Index]);
+            p_SkillDef.skillChangeValue = float.Parse(item[_Index], System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
