@@ -24,51 +24,51 @@ public class DropItemManager : MonoBehaviour
 
 	public void update()
 	{
-		foreach (DropItemPrefabLogic current in this.dropItemList)
+		foreach (DropItemPrefabLogic dropItem in this.dropItemList)
 		{
-			current.update();
+			dropItem.update();
 		}
-		foreach (DropItemPrefabLogic current2 in this.dropTextList)
+		foreach (DropItemPrefabLogic dropText in this.dropTextList)
 		{
-			current2.update();
+			dropText.update();
 		}
-		foreach (DropItemPrefabLogic current3 in this.deleteMessageList)
+		foreach (DropItemPrefabLogic queuedItem in this.deleteMessageList)
 		{
-			if (!this.dropItemList.Contains(current3))
+			if (!this.dropItemList.Contains(queuedItem))
 			{
-				this.deleteMessageList.Remove(current3);
+				this.deleteMessageList.Remove(queuedItem);
 				break;
 			}
-			foreach (DropItemPrefabLogic current4 in this.dropItemList)
+			foreach (DropItemPrefabLogic dropItem in this.dropItemList)
 			{
-				if (!(current4 == null) && current4.m_DropItemDef != null && current4 == current3 && (current4.m_DropItemState == "ClickEffectFinish" || current4.m_DropItemState == "TimeUpEffectFinish"))
+				if (!(dropItem == null) && dropItem.m_DropItemDef != null && dropItem == queuedItem && (dropItem.m_DropItemState == "ClickEffectFinish" || dropItem.m_DropItemState == "TimeUpEffectFinish"))
 				{
-					NGUITools.Destroy(current4.gameObject);
-					this.dropItemList.Remove(current4);
-					this.deleteMessageList.Remove(current4);
+					NGUITools.Destroy(dropItem.gameObject);
+					this.dropItemList.Remove(dropItem);
+					this.deleteMessageList.Remove(dropItem);
 					break;
 				}
-				if (!(current4 == null) && current4.m_DropItemDef == null)
+				if (!(dropItem == null) && dropItem.m_DropItemDef == null)
 				{
-					if (current4.m_DropItemState == "ClickEffectFinish" || current4.m_DropItemState == "TimeUpEffectFinish")
+					if (dropItem.m_DropItemState == "ClickEffectFinish" || dropItem.m_DropItemState == "TimeUpEffectFinish")
 					{
-						NGUITools.Destroy(current4.gameObject);
-						this.dropItemList.Remove(current4);
-						this.deleteMessageList.Remove(current4);
+						NGUITools.Destroy(dropItem.gameObject);
+						this.dropItemList.Remove(dropItem);
+						this.deleteMessageList.Remove(dropItem);
 						break;
 					}
 				}
 			}
 			break;
 		}
-		foreach (string current5 in this.deleteTextList)
+		foreach (string queuedText in this.deleteTextList)
 		{
-			foreach (DropItemPrefabLogic current6 in this.dropTextList)
+			foreach (DropItemPrefabLogic dropText in this.dropTextList)
 			{
-				if (!(current6 == null) && current6.m_DropText.text == current5 && (current6.m_DropItemState == "ClickEffectFinish" || current6.m_DropItemState == "TimeUpEffectFinish"))
+				if (!(dropText == null) && dropText.m_DropText.text == queuedText && (dropText.m_DropItemState == "ClickEffectFinish" || dropText.m_DropItemState == "TimeUpEffectFinish"))
 				{
-					NGUITools.Destroy(current6.gameObject);
-					this.dropTextList.Remove(current6);
+					NGUITools.Destroy(dropText.gameObject);
+					this.dropTextList.Remove(dropText);
 					break;
 				}
 			}
@@ -89,19 +89,19 @@ public class DropItemManager : MonoBehaviour
 
 	public void CreateDropItem(int p_ItemID, GameObject p_DropPosBoj, string p_DropItemType = "", bool p_IsShopEffect = false)
 	{
-		GameObject gameObject = null;
+		GameObject dropObject = null;
 		if (p_ItemID == 999)
 		{
-			gameObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
-			gameObject.GetComponent<DropItemPrefabLogic>().InitCustomer("Gold", p_DropPosBoj, p_DropItemType, p_IsShopEffect);
-			this.dropItemList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
+			dropObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
+			dropObject.GetComponent<DropItemPrefabLogic>().InitCustomer("Gold", p_DropPosBoj, p_DropItemType, p_IsShopEffect);
+			this.dropItemList.Add(dropObject.GetComponent<DropItemPrefabLogic>());
 			return;
 		}
 		if (p_ItemID == 888)
 		{
-			gameObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
-			gameObject.GetComponent<DropItemPrefabLogic>().InitCustomer("gemstone", p_DropPosBoj, p_DropItemType, p_IsShopEffect);
-			this.dropItemList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
+			dropObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
+			dropObject.GetComponent<DropItemPrefabLogic>().InitCustomer("gemstone", p_DropPosBoj, p_DropItemType, p_IsShopEffect);
+			this.dropItemList.Add(dropObject.GetComponent<DropItemPrefabLogic>());
 			return;
 		}
 		ItemDef definition = ItemConfig.GetDefinition(p_ItemID);
@@ -109,28 +109,28 @@ public class DropItemManager : MonoBehaviour
 		{
 			return;
 		}
-		gameObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
-		gameObject.GetComponent<DropItemPrefabLogic>().Init(definition, p_DropPosBoj, p_DropItemType, p_IsShopEffect);
-		this.dropItemList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
+		dropObject = NGUITools.AddChild(base.gameObject, this.m_DropItemPrefab);
+		dropObject.GetComponent<DropItemPrefabLogic>().Init(definition, p_DropPosBoj, p_DropItemType, p_IsShopEffect);
+		this.dropItemList.Add(dropObject.GetComponent<DropItemPrefabLogic>());
 	}
 
 	public void CreateDropText(string p_Text, GameObject p_DropPosBoj, string p_DropItemType, bool p_IsShopEffect = false, bool p_IsCrit = false)
 	{
-		GameObject gameObject = null;
+		GameObject dropObject = null;
 		if (p_DropPosBoj == null || this.dropItemList == null)
 		{
 			return;
 		}
 		if (p_IsCrit)
 		{
-			gameObject = NGUITools.AddChild(base.gameObject, this.m_DropCritTextPrefab);
+			dropObject = NGUITools.AddChild(base.gameObject, this.m_DropCritTextPrefab);
 		}
 		else
 		{
-			gameObject = NGUITools.AddChild(base.gameObject, this.m_DropTextPrefab);
+			dropObject = NGUITools.AddChild(base.gameObject, this.m_DropTextPrefab);
 		}
-		gameObject.GetComponent<DropItemPrefabLogic>().Init(p_Text, p_DropPosBoj, p_DropItemType, p_IsShopEffect);
-		this.dropTextList.Add(gameObject.GetComponent<DropItemPrefabLogic>());
+		dropObject.GetComponent<DropItemPrefabLogic>().Init(p_Text, p_DropPosBoj, p_DropItemType, p_IsShopEffect);
+		this.dropTextList.Add(dropObject.GetComponent<DropItemPrefabLogic>());
 	}
 
 	public void DestroyItem(DropItemPrefabLogic p_DestroyLogic)
@@ -140,9 +140,9 @@ public class DropItemManager : MonoBehaviour
 
 	public void RemoveAllDropItem()
 	{
-		foreach (DropItemPrefabLogic current in this.dropItemList)
+		foreach (DropItemPrefabLogic dropItem in this.dropItemList)
 		{
-			NGUITools.Destroy(current.gameObject);
+			NGUITools.Destroy(dropItem.gameObject);
 		}
 		this.dropItemList.Clear();
 	}
@@ -154,9 +154,9 @@ public class DropItemManager : MonoBehaviour
 
 	public void ResetDropItemActive(string p_DropItemType)
 	{
-		foreach (DropItemPrefabLogic current in this.dropItemList)
+		foreach (DropItemPrefabLogic dropItem in this.dropItemList)
 		{
-			current.SetItemActive(p_DropItemType);
+			dropItem.SetItemActive(p_DropItemType);
 		}
 	}
 }
