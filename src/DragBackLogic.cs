@@ -116,19 +116,19 @@ public class DragBackLogic : MonoBehaviour
 		{
 			return this.originalTranPos;
 		}
-		Vector3 zero = this.m_ReturnPointList[0];
-		zero.y = 0f;
-		Vector3 zero2 = Vector3.zero;
-		foreach (Vector3 vector in this.m_ReturnPointList)
+		Vector3 nearest = this.m_ReturnPointList[0];
+		nearest.y = 0f;
+		Vector3 point = Vector3.zero;
+		foreach (Vector3 returnPoint in this.m_ReturnPointList)
 		{
-			zero2 = vector;
-			zero2.y = 0f;
-			if (Vector3.Distance(p_OriginalPoint, zero) > Vector3.Distance(p_OriginalPoint, zero2))
+			point = returnPoint;
+			point.y = 0f;
+			if (Vector3.Distance(p_OriginalPoint, nearest) > Vector3.Distance(p_OriginalPoint, point))
 			{
-				zero = zero2;
+				nearest = point;
 			}
 		}
-		return zero;
+		return nearest;
 	}
 
 	public void OnMouseDown()
