@@ -89,34 +89,34 @@ public class ItemInfoUI : MonoBehaviour
 		TweenScale.Begin(this.letterBack.gameObject, 0f, new Vector3(1f, 0f, 1f));
 		TweenScale.Begin(this.letterBack.gameObject, 0.3f, new Vector3(1f, 1f, 1f));
 		this.letterBack.gameObject.SetActive(true);
-		string text = string.Empty;
-		string text2 = string.Empty;
-		bool flag = false;
+		string body = string.Empty;
+		string title = string.Empty;
+		bool afterDash = false;
 		foreach (char c in p_ItemInfo)
 		{
-			if (c == '-' && !flag)
+			if (c == '-' && !afterDash)
 			{
-				flag = true;
+				afterDash = true;
 			}
-			else if (flag)
+			else if (afterDash)
 			{
-				text += c;
+				body += c;
 			}
-			else if (!flag)
+			else if (!afterDash)
 			{
-				text2 += c;
+				title += c;
 			}
 		}
-		text = text.Replace("@", PlayerData.playerName);
-		text = text.Replace("$", PlayerData.cunName);
-		if (flag)
+		body = body.Replace("@", PlayerData.playerName);
+		body = body.Replace("$", PlayerData.cunName);
+		if (afterDash)
 		{
-			this.letterText.text = text;
-			this.letterTitle.text = text2;
+			this.letterText.text = body;
+			this.letterTitle.text = title;
 		}
 		else
 		{
-			this.letterText.text = text2.Replace("@", PlayerData.playerName).Replace("$", PlayerData.cunName);
+			this.letterText.text = title.Replace("@", PlayerData.playerName).Replace("$", PlayerData.cunName);
 			this.letterTitle.text = string.Empty;
 		}
 		this.letterIsShow = true;
@@ -216,92 +216,92 @@ public class ItemInfoUI : MonoBehaviour
 		}
 		else
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
-			string text3 = string.Empty;
-			string text4 = string.Empty;
+			string timeText = string.Empty;
+			string hourText = string.Empty;
+			string minuteText = string.Empty;
+			string secondText = string.Empty;
 			if (p_FinishTime >= 3600)
 			{
-				int num = p_FinishTime / 3600;
-				int num2 = p_FinishTime % 3600 / 60;
-				int num3 = p_FinishTime % 60;
-				if (num < 10)
+				int hours = p_FinishTime / 3600;
+				int minutes = p_FinishTime % 3600 / 60;
+				int seconds = p_FinishTime % 60;
+				if (hours < 10)
 				{
-					text2 = "0" + num.ToString();
+					hourText = "0" + hours.ToString();
 				}
 				else
 				{
-					text2 = num.ToString();
+					hourText = hours.ToString();
 				}
-				if (num2 < 10)
+				if (minutes < 10)
 				{
-					text3 = "0" + num2.ToString();
+					minuteText = "0" + minutes.ToString();
 				}
 				else
 				{
-					text3 = num2.ToString();
+					minuteText = minutes.ToString();
 				}
-				if (num3 < 10)
+				if (seconds < 10)
 				{
-					text4 = "0" + num3.ToString();
+					secondText = "0" + seconds.ToString();
 				}
 				else
 				{
-					text4 = num3.ToString();
+					secondText = seconds.ToString();
 				}
-				text = text2 + ":" + text3 + ":" + text4;
+				timeText = hourText + ":" + minuteText + ":" + secondText;
 			}
 			else if (p_FinishTime >= 60)
 			{
-				int num4 = p_FinishTime / 60;
-				int num5 = p_FinishTime % 60;
-				if (num4 < 10)
+				int minutes = p_FinishTime / 60;
+				int seconds = p_FinishTime % 60;
+				if (minutes < 10)
 				{
-					text3 = "0" + num4.ToString();
+					minuteText = "0" + minutes.ToString();
 				}
 				else
 				{
-					text3 = num4.ToString();
+					minuteText = minutes.ToString();
 				}
-				if (num5 < 10)
+				if (seconds < 10)
 				{
-					text4 = "0" + num5.ToString();
+					secondText = "0" + seconds.ToString();
 				}
 				else
 				{
-					text4 = num5.ToString();
+					secondText = seconds.ToString();
 				}
-				text = text3 + ":" + text4;
+				timeText = minuteText + ":" + secondText;
 			}
 			else
 			{
-				int num6 = p_FinishTime;
-				if (num6 < 10)
+				int seconds = p_FinishTime;
+				if (seconds < 10)
 				{
-					text4 = "0" + num6.ToString();
+					secondText = "0" + seconds.ToString();
 				}
 				else
 				{
-					text4 = num6.ToString();
+					secondText = seconds.ToString();
 				}
-				text = text4;
+				timeText = secondText;
 			}
 			this.itemNameLabel.text = p_BuildingDef.name;
 			this.itemInfoLabel.text = p_BuildingDef.buildingShuoMing;
 			UILabel uilabel = this.itemInfoLabel;
-			uilabel.text = uilabel.text + "\n" + LanguageConfig.GetLanguageDefText("EventUIPanelLogicText13") + "：\n" + text;
-			string text5 = string.Empty;
+			uilabel.text = uilabel.text + "\n" + LanguageConfig.GetLanguageDefText("EventUIPanelLogicText13") + "：\n" + timeText;
+			string dropText = string.Empty;
 			if (!string.IsNullOrEmpty(p_BuildingDef.dropItemKey))
 			{
-				text5 = text5 + "\n[FFBB11FF]" + LanguageConfig.GetLanguageDefText("EventUIPanelLogicText14") + ":";
+				dropText = dropText + "\n[FFBB11FF]" + LanguageConfig.GetLanguageDefText("EventUIPanelLogicText14") + ":";
 				DropListDef definition = DropListConfig.GetDefinition(p_BuildingDef.dropItemKey);
 				foreach (DropItemInfo dropItemInfo in definition.m_DropList)
 				{
-					text5 = text5 + "\n" + ItemConfig.GetDefinition(dropItemInfo.itemID).itemName;
+					dropText = dropText + "\n" + ItemConfig.GetDefinition(dropItemInfo.itemID).itemName;
 				}
-				text5 += "[-]";
+				dropText += "[-]";
 			}
-			this.itemInfoLabel.text = this.itemInfoLabel.text + text5;
+			this.itemInfoLabel.text = this.itemInfoLabel.text + dropText;
 		}
 		this.back.height = this.itemInfoLabel.height + this.plusY + this.baseY;
 		this.back.transform.localPosition = new Vector3(this.back.transform.localPosition.x, p_ItemPos.y, this.back.transform.localPosition.z);
