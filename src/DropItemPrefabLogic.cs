@@ -236,16 +236,16 @@ public class DropItemPrefabLogic : MonoBehaviour
 
 	public void StartNewDropEffect(bool isShopEffect = false)
 	{
-		float num = UnityEngine.Random.Range(GameSetting.DropItemDropMinPower, GameSetting.DropItemDropMaxPower);
-		bool flag = UnityEngine.Random.Range(1, 101) > 50;
+		float power = UnityEngine.Random.Range(GameSetting.DropItemDropMinPower, GameSetting.DropItemDropMaxPower);
+		bool toRight = UnityEngine.Random.Range(1, 101) > 50;
 		if (isShopEffect)
 		{
-			num *= 2f;
+			power *= 2f;
 		}
 		this.m_DropItemState = "DropEffect";
 		this.testTime = 0f;
 		this.firstStart = true;
-		this.TweenToPos = new Vector3(base.transform.localPosition.x + ((!flag) ? (num * -1f) : num), base.transform.localPosition.y + num, base.transform.localPosition.z);
+		this.TweenToPos = new Vector3(base.transform.localPosition.x + ((!toRight) ? (power * -1f) : power), base.transform.localPosition.y + power, base.transform.localPosition.z);
 		if (isShopEffect)
 		{
 			this.orgnalPos.x = base.transform.localPosition.x;
