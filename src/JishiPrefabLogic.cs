@@ -44,12 +44,12 @@ public class JishiPrefabLogic : MonoBehaviour
 		{
 			if (this.l_finishTime < 0f)
 			{
-				this.l_finishTime = Time.time + (float)this.m_FinishTime;
+				this.l_finishTime = Time.time + this.m_FinishTime;
 				this.l_SignalTiem = Time.time + this.IntervalTime * GameSetting.TimeSpeed;
 			}
 			if (this.itemProfile != null && this.itemProfile.def != null && this.itemProfile.def.createTime > 0 && this.m_FinishTime > this.itemProfile.def.createTime)
 			{
-				this.m_FinishTime = (int)((float)this.itemProfile.def.createTime * 0.5f);
+				this.m_FinishTime = (int)(this.itemProfile.def.createTime * 0.5f);
 			}
 			if (Time.time > this.l_SignalTiem)
 			{
@@ -157,14 +157,14 @@ public class JishiPrefabLogic : MonoBehaviour
 		this.m_FinishTime = 0;
 		this.itemProfile = new ItemProfile(this.objectID);
 		this.m_ZhizaoLogic = base.transform.parent.parent.parent.parent.GetComponent<ZhizaoUI>();
-		string text = string.Empty;
+		string createType = string.Empty;
 		if (this.m_ZhizaoLogic.isTieJiang)
 		{
-			text = "tiejiang";
+			createType = "tiejiang";
 		}
 		else
 		{
-			text = "lianjin";
+			createType = "lianjin";
 		}
 		if (p_FinishTime > 0 || p_FinishTime != -1)
 		{
@@ -172,11 +172,11 @@ public class JishiPrefabLogic : MonoBehaviour
 		}
 		else
 		{
-			this.m_FinishTime = (int)((float)this.itemProfile.def.createTime * float.Parse(GameSetting.GetInvertalTimeRate(text, false)));
-			this.m_FinishTime = (int)((float)this.m_FinishTime * GameSetting.GetLessCreateTime(text));
+			this.m_FinishTime = (int)(this.itemProfile.def.createTime * float.Parse(GameSetting.GetInvertalTimeRate(createType, false)));
+			this.m_FinishTime = (int)(this.m_FinishTime * GameSetting.GetLessCreateTime(createType));
 			if (PlayerPrefs.GetInt("buyVIP") != 0)
 			{
-				this.m_FinishTime = (int)((float)this.m_FinishTime * 0.5f);
+				this.m_FinishTime = (int)(this.m_FinishTime * 0.5f);
 			}
 		}
 		this.SetEffectActive(false); //重用的预制体先关掉上一件的完成特效
@@ -248,19 +248,19 @@ public class JishiPrefabLogic : MonoBehaviour
 				GameSetting.uiManager.TanChuTip(return_text, "normal", false);
 				return;
 			}
-			string text = string.Empty;
+			string saveKey = string.Empty;
 			if (this.m_ZhizaoLogic.isTieJiang)
 			{
-				text = SaveLoadData.ZHIZAO;
+				saveKey = SaveLoadData.ZHIZAO;
 			}
 			else
 			{
-				text = SaveLoadData.LIANJINZHIZAO;
+				saveKey = SaveLoadData.LIANJINZHIZAO;
 			}
-			int @int = PlayerPrefs.GetInt(text + "PlusCount");
+			int plusCount = PlayerPrefs.GetInt(saveKey + "PlusCount");
 			string languageDefText = LanguageConfig.GetLanguageDefText("addFieldText1");
 			string languageDefText2 = LanguageConfig.GetLanguageDefText("addFieldText2");
-			GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(languageDefText + this.GetPlusNeedGem(@int).ToString() + languageDefText2, new UIEventListener.VoidDelegate(this.ClickPlusButtonEvent), null, string.Empty);
+			GameSetting.uiManager.commonUIManager.ShowCommonConfirmUI(languageDefText + this.GetPlusNeedGem(plusCount).ToString() + languageDefText2, new UIEventListener.VoidDelegate(this.ClickPlusButtonEvent), null, string.Empty);
 		}
 		else if (this.itemProfile != null && this.m_FinishTime <= 0)
 		{
@@ -298,39 +298,39 @@ public class JishiPrefabLogic : MonoBehaviour
 
 	public int GetPlusNeedGem(int p_AddCount)
 	{
-		int num = GameSetting.ZhizaoPlusNeedGem + p_AddCount * 3;
-		if (num > 30)
+		int needGem = GameSetting.ZhizaoPlusNeedGem + p_AddCount * 3;
+		if (needGem > 30)
 		{
-			num = 30;
+			needGem = 30;
 		}
-		else if (num < GameSetting.ZhizaoPlusNeedGem)
+		else if (needGem < GameSetting.ZhizaoPlusNeedGem)
 		{
-			num = GameSetting.ZhizaoPlusNeedGem;
+			needGem = GameSetting.ZhizaoPlusNeedGem;
 		}
-		return num;
+		return needGem;
 	}
 
 	private void ClickPlusButtonEvent(GameObject button)
 	{
-		int num = 0;
-		string text = string.Empty;
+		int needGem = 0;
+		string saveKey = string.Empty;
 		if (this.m_ZhizaoLogic.isTieJiang)
 		{
-			text = SaveLoadData.ZHIZAO;
+			saveKey = SaveLoadData.ZHIZAO;
 		}
 		else
 		{
-			text = SaveLoadData.LIANJINZHIZAO;
+			saveKey = SaveLoadData.LIANJINZHIZAO;
 		}
-		int @int = PlayerPrefs.GetInt(text + "PlusCount");
-		num = this.GetPlusNeedGem(@int);
-		if (PlayerData.gem >= num)
+		int plusCount = PlayerPrefs.GetInt(saveKey + "PlusCount");
+		needGem = this.GetPlusNeedGem(plusCount);
+		if (PlayerData.gem >= needGem)
 		{
-			PlayerData.AddGem(num * -1);
+			PlayerData.AddGem(needGem * -1);
 			this.m_ZhizaoLogic.AddEmptyJishiUI(false, string.Empty);
 			this.m_ZhizaoLogic.ResetPlusButtonPos();
 			GameSetting.uiManager.ReturnUI(null, string.Empty, false, true);
-			PlayerPrefs.SetInt(text + "PlusCount", @int + 1);
+			PlayerPrefs.SetInt(saveKey + "PlusCount", plusCount + 1);
 			SaveLoadData.SaveZhizaoData(this.m_ZhizaoLogic.isTieJiang);
 		}
 		else
