@@ -40,12 +40,12 @@ public class DragBackLogic : MonoBehaviour
 
 	private void Start()
 	{
-		float num = (float)Screen.width / (float)Screen.height;
-		float num2 = this.defaultCameraRate - num;
-		num2 *= 6.5f;
-		this.rightLimit += num2;
-		this.leftLimit += num2;
-		if (num > 0.72f)
+		float aspect = (float)Screen.width / (float)Screen.height;
+		float limitShift = this.defaultCameraRate - aspect;
+		limitShift *= 6.5f;
+		this.rightLimit += limitShift;
+		this.leftLimit += limitShift;
+		if (aspect > 0.72f)
 		{
 			GameSetting.gameManager.mainCamera.orthographicSize = 5.9f;
 			Vector3 localPosition = GameSetting.gameManager.mainCamera.transform.localPosition;
@@ -54,7 +54,7 @@ public class DragBackLogic : MonoBehaviour
 			this.rightLimit -= 0.2f;
 			this.leftLimit -= 0.2f;
 		}
-		else if (num > 0.65f)
+		else if (aspect > 0.65f)
 		{
 			GameSetting.gameManager.mainCamera.orthographicSize = 6.4f;
 		}
@@ -105,8 +105,8 @@ public class DragBackLogic : MonoBehaviour
 		GameObject[] returnPoints = this.ReturnPoints;
 		for (int i = 0; i < returnPoints.Length; i++)
 		{
-			GameObject gameObject = returnPoints[i];
-			this.m_ReturnPointList.Add(gameObject.transform.position);
+			GameObject returnPoint = returnPoints[i];
+			this.m_ReturnPointList.Add(returnPoint.transform.position);
 		}
 	}
 
