@@ -220,11 +220,11 @@ public class DilaoMaoxianInfo
                 {
                     tempBattleInfo.hero1IsDead = true;
                 }
-                else if (heroList[1].tempHp < 0.1f)
+                if (heroList[1].tempHp < 0.1f)
                 {
                     tempBattleInfo.hero2IsDead = true;
                 }
-                else if (heroList[2].tempHp < 0.1f)
+                if (heroList[2].tempHp < 0.1f)
                 {
                     tempBattleInfo.hero3IsDead = true;
                 }
@@ -1831,7 +1831,6 @@ public class DilaoMaoxianInfo
                 tempRate = GameSetting.DilaoBounsSuccessRate;
                 tempTiredRate = GameSetting.DilaoTiredSuccessRate;
             }
-            float tempLevelRate = 1.0f;
             if (heroList != null)
             {
                 foreach (HeroProfile profile in heroList)
@@ -1840,6 +1839,7 @@ public class DilaoMaoxianInfo
                     {
                         continue;
                     }
+                    float tempLevelRate = 1.0f;
                     if (profile.level > 10)
                     {
                         tempLevelRate = profile.level * 0.075f;

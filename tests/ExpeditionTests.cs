@@ -224,6 +224,22 @@ public class ExpeditionTests
     }
 
     [Fact]
+    public void AHerosLevelRaisesOnlyItsOwnExperienceFromAWin()
+    {
+        Program.Run(HostRun.NewSave(), new StringReader(string.Join("\n", StartTests.NewVillage())), new StringWriter());
+        (int, int) Reward(int firstLevel)
+        {
+            var info = new DilaoMaoxianInfo(DilaoConfig.GetDefinition(2000));
+            foreach (var id in new[] { "hero_002", "hero_003" }) info.heroList.Add(new HeroProfile(id));
+            info.heroList[0].level = firstLevel;
+            info.dilaoBattleStepList = new List<BattleInfo> { new BattleInfo { battleType = DilaoAnimationState.Victory } };
+            info.NewCalculateMaoxianAssess();
+            return (info.heroList[1].level, info.heroList[1].Exp);
+        }
+        Assert.Equal(Reward(1), Reward(20));   // a level-20 hero ahead leaves the level-1 one's reward as it is
+    }
+
+    [Fact]
     public void TeamsWithTheSameHeroesInAnyOrderAreTheSameExpedition()
     {
         var a = Team(2000);
