@@ -260,6 +260,7 @@ public class HotelPrefabLogic : MonoBehaviour {
             SetLiuyanLabel(string.Empty);
             SetNameLabel(string.Empty);
             UIManager.SetTime(ref m_FinishTimeLabel, 0);
+            return;
         }
 
         m_FinishTime = GameManager.GetHeroSleepTime(m_SleepHeroProfile);
